@@ -1,6 +1,7 @@
 using System;
 using uDPI.DataTypes;
 using uDPI.DataTypes.Communication;
+using uDTM.Common.DataContracts;
 
 namespace uDPI.Communication
 {

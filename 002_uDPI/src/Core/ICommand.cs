@@ -2,6 +2,7 @@ using System;
 using uDPI.Configuration;
 using uDPI.DataTypes;
 using uDPI.DataTypes.Communication;
+using TransactionResponse = uDTM.Common.DataContracts.TransactionResponse;
 
 namespace uDPI.Core
 {

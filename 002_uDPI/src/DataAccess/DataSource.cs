@@ -11,7 +11,6 @@ using uDPI.Cache;
 using uDPI.Common;
 using uDPI.Delegates;
 using System.Timers;
-using uDPI.Constants;
 
 namespace uDPI.DataAccess
 {

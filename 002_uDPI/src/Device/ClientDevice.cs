@@ -16,6 +16,7 @@ using uDPI.UI.Validators;
 using uDPI.Util;
 using uDPI.DataAccess;
 using uDPI.DataTypes;
+using ProgressInfo = uDTM.Common.DataContracts.ProgressInfo;
 
 using Microsoft.Practices.Unity;
 

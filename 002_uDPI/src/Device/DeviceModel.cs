@@ -21,6 +21,11 @@ using uDPI.Util;
 using Operations = uDPI.DataTypes.Operations;
 using uDPI.Common;
 using IDataItem = uDPI.Data.IDataItem;
+using ProgressInfo = uDTM.Common.DataContracts.ProgressInfo;
+using AbortMessage = uDTM.Common.DataContracts.AbortMessage;
+using ProgressCallback = uDTM.Common.ProgressCallback;
+using AbortCallback = uDTM.Common.AbortCallback;
+using ErrorCallback = uDTM.Common.ErrorCallback;
 
 namespace uDPI.Device
 {

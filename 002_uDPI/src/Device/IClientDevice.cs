@@ -7,6 +7,7 @@ using uDPI.DataTypes;
 using uDPI.Interfaces;
 using uDPI.UI;
 using uDPI.UI.Validators;
+using ProgressInfo = uDTM.Common.DataContracts.ProgressInfo;
 
 namespace uDPI.Device
 {

@@ -1,6 +1,9 @@
 using System;
 using uDPI.Communication;
 using uDPI.DataTypes;
+using ProgressCallback = uDTM.Common.ProgressCallback;
+using AbortCallback = uDTM.Common.AbortCallback;
+using ErrorCallback = uDTM.Common.ErrorCallback;
 
 namespace uDPI.Device
 {

@@ -11,7 +11,6 @@ namespace uDPI.Feature
     using uDPI.DataTypes;
     using uDPI.Delegates;
     using uDPI.Device;
-    using uDPI.Diagnostics;
     using uDPI.Log;
     using uDPI.Subscription;
     using uDPI.UI;

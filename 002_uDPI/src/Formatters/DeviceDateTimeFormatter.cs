@@ -3,7 +3,6 @@ namespace uDPI.Formatters
     using System;
     using uDPI.Configuration;
     using uDPI.Device;
-    using uDPI.Diagnostics;
     using uDPI.Subscription;
     using uDPI.Util;
     using uDPI.Log;

@@ -8,7 +8,6 @@ namespace uDPI.Formatters
     using uDPI.Log;
     using uDPI.Common;
     using uDPI.DataTypes;
-    using uDPI.Diagnostics;
     using uDPI.Util;
 
     #endregion

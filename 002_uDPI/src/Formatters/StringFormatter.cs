@@ -7,7 +7,6 @@ namespace uDPI.Formatters
     using uDPI.Log;
     using uDPI.Common;
     using uDPI.DataTypes;
-    using uDPI.Diagnostics;
 
     #endregion
 

@@ -2,6 +2,7 @@ using System;
 using uDPI.Common;
 using uDPI.DataTypes;
 using uDPI.Delegates;
+using ProgressInfo = uDTM.Common.DataContracts.ProgressInfo;
 
 namespace uDPI.Interfaces
 {

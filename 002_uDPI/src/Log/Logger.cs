@@ -10,16 +10,6 @@ using System.Globalization;
 
 namespace uDPI.Log
 {
-    /** Log Type Class for handling Application log and Traffic log */
-    public enum LogType
-    {
-        /** Signifies Application Log */
-        Application,
-
-        /** Signifies Traffic Log */
-        Traffic,
-    }
-
     /// <summary>
     /// Class of type ILogger where the Trace Category is defined.
     /// </summary>

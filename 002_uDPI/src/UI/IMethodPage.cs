@@ -1,5 +1,4 @@
 using uDPI.Common;
-using uDPI.Controls;
 using uDPI.DataTypes;
 using System;
 

@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using uDPI.Common;
-using uDPI.Controls;
 using uDPI.DataTypes;
 
 namespace uDPI.UI

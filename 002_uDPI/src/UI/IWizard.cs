@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using uDPI.Controls;
 using uDPI.DataTypes;
 using System;
 using uDPI.Delegates;

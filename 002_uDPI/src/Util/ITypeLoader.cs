@@ -1,5 +1,4 @@
 using System;
-using uDPI.Collections;
 using uDPI.Core;
 using uDPI.UI;
 
