@@ -124,6 +124,8 @@ namespace uDPI.Device
             _DPIContainer.RegisterInstanceWithLifetimeManager<IResourceProvider>(this._ResourceProvider);
             _VariableCollection = new DataItemCollection(); //collection of data Items created
             _WidgetCollection = new WidgetCollection();
+            _RequestQueueLock = new object();
+            _RequestQueue = new PriorityQueue<DPIRequest>();
         }
 
         public DeviceModel(DeviceType deviceType, IDPIContainer container, ICommunicationChannel communicationChannel, string currentCulture, IFrameUi frameUi)
