@@ -16,7 +16,7 @@ namespace Frame
 {
     public static class Program
     {
-        private static readonly string[] Parameters = { "DeviceTypeCode", "Model", "Tag", "SwitchPoint", "Hysteresis", "SwitchDelay", "OutputInverted" };
+        private static readonly string[] Parameters = { "DeviceTypeCode", "Model", "Tag", "SwitchPoint", "Hysteresis", "SwitchDelay", "OutputInverted", "DisplayPrecision" };
 
         public static int Main()
         {
@@ -41,7 +41,15 @@ namespace Frame
             IAsyncResult upload = device.BeginUpload(Guid.NewGuid(), P => Console.WriteLine("  progress {0}%", P.PercentComplete), A => Console.WriteLine("  abort: {0}", A.Details), E => Console.WriteLine("  error: {0}", E), null, null);
             upload.AsyncWaitHandle.WaitOne();
             Console.WriteLine("Upload: {0}", device.EndUpload(upload));
-            Print("Offline read", Read(device, OperationMode.Offline, Parameters));
+            DpiList<ReadResult> uploaded = Read(device, OperationMode.Offline, Parameters);
+            Print("Offline read", uploaded);
+            Console.WriteLine("SD-3 feature enabled: {0}", device.IsFeatureEnabled("SD3"));
+            Console.WriteLine("Formatted:");
+            foreach (ReadResult result in uploaded)
+            {
+                VariableDefinition definition = device.FDADeviceConfiguration.GetVariableDefinition(result.Name);
+                Console.WriteLine("  {0} = {1}", device.ResourceProvider.GetString(definition.Label), device.GetFormattedText(definition.Formatter, result.GetValue(), definition.DisplayFormat));
+            }
 
             Write(device, OperationMode.Offline, new WriteSpecifier("SwitchDelay", new DataValue(DataType.UnsignedInt, 400UL)));
             IAsyncResult download = device.BeginDownload(Guid.NewGuid(), P => Console.WriteLine("  progress {0}%", P.PercentComplete), A => Console.WriteLine("  abort: {0}", A.Details), E => Console.WriteLine("  error: {0}", E), null, null);

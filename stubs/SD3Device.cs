@@ -25,7 +25,8 @@ namespace Frame
             { "SwitchPoint", new DataValue(DataType.Float, 12.25f) },
             { "Hysteresis", new DataValue(DataType.Float, 0.75f) },
             { "SwitchDelay", new DataValue(DataType.UnsignedInt, 250UL) },
-            { "OutputInverted", new DataValue(DataType.Bool, true) }
+            { "OutputInverted", new DataValue(DataType.Bool, true) },
+            { "DisplayPrecision", new DataValue(DataType.UnsignedInt, 2UL) }
         };
 
         public bool CommunicationEnabled { get; private set; }

@@ -76,7 +76,7 @@ namespace uDPI.Common
 
             foreach (EnumItemDefinition enumItem in this.Children)
             {
-                if (enumItem.Value == name)
+                if (enumItem.Name == name)
                 {
                     enumValue = enumItem.Value;
                     break;

@@ -119,7 +119,7 @@ namespace uDPI.DataAccess
          {
             if (writeSpecifier == null || string.IsNullOrEmpty(writeSpecifier.Name))
             {
-               break;
+               continue;
             }
 
             WriteResult writeResult = new WriteResult(writeSpecifier.Name, StatusCode.Good, null);
@@ -128,6 +128,7 @@ namespace uDPI.DataAccess
             if (writeSpecifier.Value == null)
             {
                writeResult.StatusCode = StatusCode.BadTypeMismatch;
+               results.Add(writeResult);
                continue;
             }
             IAsyncResult asyncResult = _CommunicationChannel.BeginWrite(writeSpecifier, null, null);

@@ -199,7 +199,7 @@ namespace uDPI.Device
                 readCallback(readResult);
                 asyncOperation.Complete();
             }, null);
-            return asyncOperation;
+            return iar;
         }
 
         public override IAsyncResult Write(OperationContext context, DpiList<WriteSpecifier> itemsToWrite, DeviceWriteCallback writeCallback, AsyncCallback callback, object asyncState)
@@ -224,7 +224,7 @@ namespace uDPI.Device
                 writeCallback(writeResult);
                 asyncOperation.Complete();
             }, null);
-            return asyncOperation;
+            return iar;
         }
 
         public override void CancelRequest(IAsyncResult asyncResult, OperationMode operationMode)

@@ -64,63 +64,26 @@ namespace uDPI.Feature
             // this lambda represents the predicate we are going to check for every feature.
             Expression<Func<string, bool>> function = name => IsFeatureEnabled(name);
 
-            Stack<string> tokenStack = new Stack<string>();
             Stack<Expression> featureStack = new Stack<Expression>();
 
-            // walk through the token array
-            foreach (string token in tokenArray)
+            // walk through the prefix array from its end: a feature name is pushed, and an
+            // operator takes its operands from the top of the stack, the leftmost first.
+            for (int index = tokenArray.Length - 1; index >= 0; index--)
             {
+                string token = tokenArray[index];
                 switch (token)
                 {
                     case "And":
-                    case "Or":
-                    case "Not":
-                        // remember operators on the stack
-                        tokenStack.Push(token);
-                        break;
-                    default:
-                        // if top operator is a 'not' operator, consume it and
-                        // create a operator expression not the feature name.
-                        if (tokenStack.Count > 0 && tokenStack.Peek() == "Not")
-                        {
-                            tokenStack.Pop();   // pop "not"
-
-                            // create feature expression for the feature name
-                            Expression featureCall = Expression.Invoke(function, Expression.Constant(token));
-
-                            // push 'not' unary expression with feature expression on top off the stack
-                            Expression featureExpr = Expression.Not(featureCall);
-                            featureStack.Push(featureExpr);
-                        }
-                        else
-                        {
-                            // for all other cases (no 'not' operator on top), create the feature expression.
-                            Expression featureExpr = Expression.Invoke(function, Expression.Constant(token));
-                            featureStack.Push(featureExpr);
-                        }
-                        break;
-                }
-            }
-
-            // perform postfix processing using feature stack to store intermediate results
-            while (tokenStack.Count > 0)
-            {
-                // pop next operator from top of stack
-                string token = tokenStack.Pop();
-
-                switch (token)
-                {
-                    case "And":
-                        Expression rhs = featureStack.Pop();
                         Expression lhs = featureStack.Pop();
+                        Expression rhs = featureStack.Pop();
 
                         Expression andExpr = Expression.AndAlso(lhs, rhs);
                         featureStack.Push(andExpr);
                         break;
 
                     case "Or":
-                        rhs = featureStack.Pop();
                         lhs = featureStack.Pop();
+                        rhs = featureStack.Pop();
 
                         Expression orExpr = Expression.OrElse(lhs, rhs);
                         featureStack.Push(orExpr);
@@ -132,6 +95,9 @@ namespace uDPI.Feature
                         featureStack.Push(notExpr);
                         break;
                     default:
+                        // create the feature expression for the feature name
+                        Expression featureExpr = Expression.Invoke(function, Expression.Constant(token));
+                        featureStack.Push(featureExpr);
                         break;
                 }
             }

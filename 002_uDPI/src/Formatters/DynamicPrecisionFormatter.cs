@@ -15,6 +15,7 @@ namespace uDPI.Formatters
         #region PRIVATE
         
         private IDataItem _PrecisionVariable = null;
+        private string _PrecisionVariableName = null;
         private int _PrecisionVariableValue = -1;
         #endregion PRIVATE
 
@@ -65,6 +66,11 @@ namespace uDPI.Formatters
                 return readSpecifierList;
             }
 
+            _PrecisionVariableName = precisionVariableName;
+            if (_Device is IClientDevice)
+            {
+                _PrecisionVariable = (_Device as IClientDevice).GetOrCreateDataItem(precisionVariableName, OperationMode.Online);
+            }
             readSpecifierList.Add(new ReadSpecifier(precisionVariableName));
             return readSpecifierList;
         }
@@ -78,17 +84,17 @@ namespace uDPI.Formatters
                 return;
             }
 
-            if (_PrecisionVariable == null)
+            if (_PrecisionVariableName == null)
             {
                 _Log.Error("DynamicPrecisionFormatter::DynamicPrecisionFormatter:Failed to update the values, PrecisionVariable is Null", LogType.Application);
                 //Cant do anything
                 return;
             }
             
-            ReadResult result = readResults.Find(R=> R.Name.Equals(_PrecisionVariable.Name));
+            ReadResult result = readResults.Find(R=> R.Name.Equals(_PrecisionVariableName));
             if (result == null)
             {
-                _Log.Error(String.Format("DynamicPrecisionFormatter::UpdateValues:Read Result doesn't contain a variable {0}", _PrecisionVariable.Name), LogType.Application);
+                _Log.Error(String.Format("DynamicPrecisionFormatter::UpdateValues:Read Result doesn't contain a variable {0}", _PrecisionVariableName), LogType.Application);
                 return;
             }
 
@@ -169,7 +175,7 @@ namespace uDPI.Formatters
             if (String.IsNullOrEmpty(returnValue))
             {
                 _Log.Error(String.Format("DynamicPrecisionFormatter::Format: Failed to to format dynamic precision variable. Unable to format dynamic precision value for variable {0}"
-                    , _PrecisionVariable.Name), LogType.Application);
+                    , _PrecisionVariableName), LogType.Application);
                 return returnValue;
             }
 

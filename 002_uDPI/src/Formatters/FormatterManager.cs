@@ -477,12 +477,6 @@ namespace uDPI.Formatters
                      this._FormatterReadComplete();
                  }
                  subscription = null;
-
-                 //// Call this method explicitly in case no formatters to read
-                 if (this._FormatterReadComplete != null)
-                 {
-                     this._FormatterReadComplete();
-                 }
              }
              else
              {

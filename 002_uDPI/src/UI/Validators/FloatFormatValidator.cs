@@ -88,11 +88,11 @@ namespace uDPI.UI.Validators
             // what was typed. With '.' as the decimal separator, "0012.50" is therefore measured
             // as "12.5".
             string formatValue = floatValue.ToString();
-            // Whole numbers render without a dot, so a suffix is appended to give the split below
+            // Whole numbers render without a dot, so ".0" is appended to give the split below
             // a decimal part.
             if (!formatValue.Contains('.'))
             {
-                formatValue += ".0F";
+                formatValue += ".0";
             }
 
             // The format is expected to contain a dot: "3.2f" gives integerFormatValue "3" and,
