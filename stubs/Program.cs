@@ -62,7 +62,7 @@ namespace Frame
             return 0;
         }
 
-        private static DpiList<ReadResult> Read(IDeviceBase device, OperationMode mode, params string[] names)
+        public static DpiList<ReadResult> Read(IDeviceBase device, OperationMode mode, params string[] names)
         {
             DpiList<ReadSpecifier> items = new DpiList<ReadSpecifier>();
             items.AddRange(names.Select(N => new ReadSpecifier(N)));
@@ -71,7 +71,7 @@ namespace Frame
             return results;
         }
 
-        private static DpiList<WriteResult> Write(IDeviceBase device, OperationMode mode, params WriteSpecifier[] writes)
+        public static DpiList<WriteResult> Write(IDeviceBase device, OperationMode mode, params WriteSpecifier[] writes)
         {
             DpiList<WriteSpecifier> items = new DpiList<WriteSpecifier>();
             items.AddRange(writes);
