@@ -1,0 +1,66 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using DeviceSD3.BL;
+using Frame;
+using uDPI.Common;
+using uDPI.Data;
+using uDPI.DataTypes;
+using uDPI.DataTypes.DataValues;
+using uDPI.Device;
+using Xunit;
+using DataType = uDPI.DataTypes.DataType;
+using ProgressInfo = uDTM.Common.DataContracts.ProgressInfo;
+
+namespace DeviceSD3.Tests
+{
+    public class ClientDeviceTests
+    {
+        /// <summary>
+        /// The SD-3 device model, or client device, that the factory creates on the frame stand-in.
+        /// </summary>
+        private static IClientDevice Create(bool model, FrameUi frame)
+        {
+            AssemblyPackageInformation package = new AssemblyPackageInformation(Path.GetDirectoryName(typeof(SD3Dtm).Assembly.Location));
+            return model ? DeviceFactory.CreateDeviceModel(1033, "SD-3", package, null, frame) : DeviceFactory.CreateDevice(1033, "SD-3", package, frame);
+        }
+
+        /// <summary>
+        /// The created device after the steps of Initialize that need no WPF: FDA and UI
+        /// configuration, formatters, validators and the string table.
+        /// </summary>
+        private static IClientDevice Open(bool model, FrameUi frame)
+        {
+            IClientDevice device = Create(model, frame);
+            Step(device, "InitializeFDAConfiguration", "SD3/FDA.xml");
+            Step(device, "InitializeUIConfiguration", "SD3/UI.xml");
+            Step(device, "InitializeFormatters");
+            Step(device, "InitializeValidators");
+            device.ResourceProvider.LoadLanguageCulture("SD3/Strings.en-US.xml");
+            return device;
+        }
+
+        private static void Step(IClientDevice device, string name, params object[] args)
+        {
+            Assert.True((bool)device.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(device, args), name);
+        }
+
+        [Theory]
+        [InlineData("Tag", "SD3", true)]
+        [InlineData("Tag", "", false)]
+        [InlineData("SwitchPoint", "12.25", true)]
+        [InlineData("SwitchPoint", "100.5", false)]
+        [InlineData("Hysteresis", "0.75", true)]
+        [InlineData("Hysteresis", "0.755", false)]
+        [InlineData("SwitchDelay", "65535", true)]
+        [InlineData("SwitchDelay", "65536", false)]
+        public void ValidatorsJudgeTheParameters(string name, string value, bool valid)
+        {
+            using (IClientDevice device = Open(true, new FrameUi()))
+            {
+                Assert.Equal(valid, device.GetValidator(name).IsValid(value));
+            }
+        }
+    }
+}
