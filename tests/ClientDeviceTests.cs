@@ -62,5 +62,65 @@ namespace DeviceSD3.Tests
                 Assert.Equal(valid, device.GetValidator(name).IsValid(value));
             }
         }
+
+        private static ReadResult Read(string name, DataValue value)
+        {
+            return new ReadResult() { Name = name, Value = value, StatusCode = StatusCode.Good };
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void DataItemTakesDeviceValueAndUserChange(bool model)
+        {
+            using (IClientDevice device = Open(model, new FrameUi()))
+            {
+                IDataItem item = device.GetOrCreateDataItem("Tag", OperationMode.Offline);
+                Assert.Same(item, device.GetDataItem("Tag"));
+                Assert.Same(item, device.GetOrCreateDataItem("Tag", OperationMode.Offline));
+                Assert.Null(device.GetOrCreateDataItem("Unknown", OperationMode.Offline));
+                Assert.False(device.HasItem("Unknown"));
+                List<string> events = new List<string>();
+                item.DeviceValueChanged += (S, E) => events.Add("device " + E.Item.Value);
+                item.UserChangedDataItem += (S, E) => events.Add("user " + E.Item.Value);
+
+                item.SetDeviceValue(Read("Tag", new DataValue(DataType.String, "LINE-4 SWITCH")));
+                Assert.Equal("LINE-4 SWITCH", item.Text);
+                Assert.False(item.IsHot);
+
+                item.SetUserValue("LINE-4 SWITCH, NORTH");
+                Assert.True(item.IsHot);
+                Assert.True(item.IsInvalidData);
+                Assert.Equal("The tag takes 1 to 16 characters.", item.ValidationError);
+
+                item.SetUserValue("BENCH-7");
+                Assert.False(item.IsInvalidData);
+                Assert.Equal("BENCH-7", item.Text);
+                Assert.Equal("LINE-4 SWITCH", item.DeviceValue);
+                WriteSpecifier write = item.GetWritableValue();
+                Assert.Equal("Tag BENCH-7", write.Name + " " + write.Value);
+                Assert.Equal("Tag", item.GetItemToRead().Name);
+
+                item.ForceSetDeviceValue(Read("Tag", new DataValue(DataType.String, "LINE-4 SWITCH")));
+                Assert.False(item.IsHot);
+                Assert.Equal("LINE-4 SWITCH", item.Text);
+                Assert.Equal(new[] { "device LINE-4 SWITCH", "user LINE-4 SWITCH, NORTH", "user BENCH-7", "device LINE-4 SWITCH" }, events);
+            }
+        }
+
+        [Theory]
+        [InlineData("SwitchPoint", "14.5", 14.5f)]
+        [InlineData("SwitchDelay", "400", 400UL)]
+        [InlineData("OutputInverted", "True", true)]
+        public void DataItemWritesUserTextAsItsDataType(string name, string text, object value)
+        {
+            using (IClientDevice device = Open(true, new FrameUi()))
+            {
+                IDataItem item = device.GetOrCreateDataItem(name, OperationMode.Offline);
+                item.SetFormatedValue(text);
+                Assert.Equal(value, item.GetWritableValue().Value.Value);
+                Assert.False(item.IsInvalidData);
+            }
+        }
     }
 }
