@@ -122,5 +122,19 @@ namespace DeviceSD3.Tests
                 Assert.False(item.IsInvalidData);
             }
         }
+
+        [Fact]
+        public void UIConfigurationNamesTheParameters()
+        {
+            using (IClientDevice device = Open(true, new FrameUi()))
+            {
+                Assert.Equal("SwitchPoint", device.UIConfiguration.GetWidgetDefinition("SwitchPoint").DataItem);
+                Assert.Null(device.UIConfiguration.GetWidgetDefinition("Unknown"));
+                MenuGroupDefinition menu = device.UIConfiguration.GetMenuGroupDefinition();
+                Assert.All(menu.Children.Cast<MenuGroupDefinition>(), M => Assert.NotNull(device.UIConfiguration.GetWidgetDefinition(M.Action)));
+                Assert.Equal(7, menu.Children.Count);
+                Assert.Null(device.UIConfiguration.GetMenuGroupDefinition("Unknown"));
+            }
+        }
     }
 }
