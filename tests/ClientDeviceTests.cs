@@ -136,5 +136,63 @@ namespace DeviceSD3.Tests
                 Assert.Null(device.UIConfiguration.GetMenuGroupDefinition("Unknown"));
             }
         }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void FrameServicesReachTheFrame(bool model)
+        {
+            FrameUi frame = new FrameUi() { MessageBoxAnswer = MessageBoxResult.buttonOk, Observer = true };
+            List<string> launched = new List<string>();
+            frame.ShowPopup += P => launched.Add(P);
+            frame.ShowMethod += M => launched.Add(M);
+            using (IClientDevice device = Create(model, frame))
+            {
+                List<bool> states = new List<bool>();
+                device.OnlineStateChangedEvent += S => states.Add(S);
+                Assert.Equal(MessageBoxResult.buttonOk, device.ShowMessageBox("1"));
+                Assert.Equal(MessageBoxResult.buttonOk, device.ShowMessageBox("2", "SD-3"));
+                Assert.Equal(MessageBoxResult.buttonOk, device.ShowMessageBox("3", "SD-3", MessageButtons.buttonsOk));
+                Assert.Equal(MessageBoxResult.buttonOk, device.ShowMessageBox("4", "SD-3", MessageButtons.buttonsOk, MessageType.messageInformation));
+                Assert.Equal(MessageBoxResult.buttonOk, device.ShowMessageBox("5", "SD-3", MessageButtons.buttonsOk, MessageType.messageInformation, MessageBoxResult.buttonOk));
+                Assert.NotEqual(System.Guid.Empty, device.ShowProgress("Upload", () => true));
+                device.UpdateProgress(new ProgressInfo(50));
+                device.EndShowProgress(new ProgressInfo(100));
+                device.LaunchPopup("SwitchPoint");
+                device.LaunchMethod("Reset");
+                device.NotifyAuditTrailEvents(new DpiList<AuditTrailNotification>() { new AuditTrailNotification() }, "Tag", false);
+                device.OnOnlineStateChange(true);
+                device.OnOnlineStateChange(false);
+
+                Assert.Equal(new[] { "1", "2", "3", "4", "5" }, frame.MessageBoxes);
+                Assert.Equal(new[] { 0, 50, 100 }, frame.Progress.Select(P => P.PercentComplete));
+                Assert.Equal(new[] { "SwitchPoint", "Reset" }, launched);
+                Assert.Single(frame.AuditTrail);
+                Assert.True(device.IsObserver);
+                Assert.Equal(new[] { true, false }, states);
+            }
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void FrameServicesRefuseNoFrameOrEmptyText(bool model)
+        {
+            FrameUi frame = new FrameUi() { MessageBoxAnswer = MessageBoxResult.buttonOk };
+            using (IClientDevice device = Create(model, frame))
+            {
+                Assert.Equal(MessageBoxResult.buttonCancel, device.ShowMessageBox(""));
+                Assert.Equal(MessageBoxResult.buttonCancel, device.ShowMessageBox(null, "SD-3", MessageButtons.buttonsOk, MessageType.messageInformation, MessageBoxResult.buttonOk));
+                device.NotifyAuditTrailEvents(null, "Tag", false);
+                Assert.Empty(frame.MessageBoxes);
+                Assert.Empty(frame.AuditTrail);
+            }
+            using (IClientDevice device = Create(model, null))
+            {
+                Assert.Equal(MessageBoxResult.buttonCancel, device.ShowMessageBox("1", "SD-3"));
+                Assert.Equal(System.Guid.Empty, device.ShowProgress("Upload", () => true));
+                Assert.False(device.IsObserver);
+            }
+        }
     }
 }
