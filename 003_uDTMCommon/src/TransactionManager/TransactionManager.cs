@@ -143,14 +143,14 @@ namespace uDTM.Common.TransactionManager
                 throw new ArgumentNullException("Argument asyncResult  is null.");
             }
 
-            // Only an AsyncOperation<IEnumerable<TransactionRequest>> is accepted; any other
-            // result type raises InvalidCastException.
-            if (!(asyncResult is AsyncOperation<IEnumerable<TransactionRequest>>))
+            // Only an AsyncOperation<TransactionResponse>, the type BeginTransactions returns, is
+            // accepted; any other result type raises InvalidCastException.
+            if (!(asyncResult is AsyncOperation<TransactionResponse>))
             {
-                throw new InvalidCastException("Argument asyncResult is not a TransactionAsyncOperation<IEnumerable<TransactionRequest> type.");
+                throw new InvalidCastException("Argument asyncResult is not a TransactionAsyncOperation<TransactionResponse> type.");
             }
 
-            AsyncOperation<IEnumerable<TransactionRequest>> ao = (AsyncOperation<IEnumerable<TransactionRequest>>)asyncResult;
+            AsyncOperation<TransactionResponse> ao = (AsyncOperation<TransactionResponse>)asyncResult;
 
             // Only sets the operation's cancellation flag, which takes effect when running code
             // calls ThrowIfCancellationRequested.
