@@ -51,5 +51,17 @@ namespace DeviceSD3.Tests
             Assert.Equal(3, ((HartTransactionResponse)tm.EndTransaction(answered)).CommandNumber);
             tm.Stop();
         }
+
+        [Fact]
+        public void EndTransactionRunsTheCallerCallbackOnce()
+        {
+            SemaphoreSlim calls = new SemaphoreSlim(0);
+            EchoTransactionManager tm = new EchoTransactionManager();
+            tm.Start();
+            tm.EndTransaction(tm.BeginTransactions(new HartTransactionRequest(), ar => calls.Release(), null));
+            Assert.True(calls.Wait(10000));
+            Assert.False(calls.Wait(1000));
+            tm.Stop();
+        }
     }
 }

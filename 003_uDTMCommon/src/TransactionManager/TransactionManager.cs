@@ -124,14 +124,14 @@ namespace uDTM.Common.TransactionManager
 
             AsyncOperation<TransactionResponse> ao = (AsyncOperation<TransactionResponse>)asyncResult;
 
-            // The return value of WaitOne is ignored, so after the timeout the code goes on
-            // whether or not the operation finished.
+            // Waits at most the transaction timeout. The check below tells whether the operation
+            // finished in that time.
             ao.AsyncWaitHandle.WaitOne(_TransactionTimeout);
 
-            // Marks the operation complete whether or not it finished. Result below then returns
-            // the stored value, or the default null after a timeout, instead of throwing, while a
-            // stored exception is still rethrown.
-            ao.Complete();
+            // Completion is forced only on timeout, so the caller's callback isn't queued a second
+            // time. Result below then returns the stored value, or the default null after a
+            // timeout, instead of throwing, while a stored exception is still rethrown.
+            if (!ao.IsCompleted) ao.Complete();
 
             return ao.Result;
         }
