@@ -32,8 +32,8 @@ namespace uDTM.Common
             // same name, so instances built with one name share it.
             _AppLog = log4net.LogManager.GetLogger(logFileName);
             // Set before Configure runs, so the configuration being read can refer to the LogFile
-            // global property. The value is logFileName combined with logFilePath, in that order.
-            log4net.GlobalContext.Properties["LogFile"] = Path.Combine(logFileName, logFilePath);
+            // global property. The value is logFilePath combined with logFileName.
+            log4net.GlobalContext.Properties["LogFile"] = Path.Combine(logFilePath, logFileName);
             System.Globalization.CultureInfo.CurrentCulture.ClearCachedData();
             // Stored on ThreadContext, so only the constructing thread carries this Date value,
             // and it is captured once rather than per message.
