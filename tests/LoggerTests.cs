@@ -38,5 +38,19 @@ namespace DeviceSD3.Tests
             new uDTM.Common.Logger("udtm.log", _Dir, _Config).Info("udtm line");
             Assert.Contains("udtm.log udtm line", Written(Path.Combine(_Dir, "udtm.log")));
         }
+
+        [Fact]
+        public void UdpiLoggersWriteToTheConfiguredFile()
+        {
+            string file = Path.Combine(_Dir, "dpi.log");
+            uDPI.Log.ILogger log = new uDPI.Log.Logger(file, _Config, uDPI.Log.LogType.Application, uDPI.Log.LogType.Traffic);
+            log.Info("app line");
+            log.Error("traffic line", uDPI.Log.LogType.Traffic);
+            new uDPI.Log.Logger("DPI", _Dir).Warning("factory line", uDPI.Log.LogType.Application);
+            string text = Written(file);
+            Assert.Contains("Application app line", text);
+            Assert.Contains("Traffic traffic line", text);
+            Assert.Contains("DPI factory line", text);
+        }
     }
 }
