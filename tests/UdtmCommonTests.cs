@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using uDTM.Common;
 using uDTM.Common.DataContracts;
+using uDTM.Common.JobManager;
 using uDTM.Common.TransactionManager;
 using Xunit;
 
@@ -37,8 +38,111 @@ namespace DeviceSD3.Tests
         }
     }
 
+    // A caller's job: once its gate is open it completes with its input, or fails if cancelled.
+    public class EchoJob : Job
+    {
+        public readonly ManualResetEvent Gate = new ManualResetEvent(true);
+        public object Input, Progress;
+
+        public EchoJob(IJobManager jobManager) : base(jobManager) { }
+
+        public EchoJob(Guid jobId, IJobManager jobManager) : base(jobId, jobManager) { }
+
+        protected override void Execute()
+        {
+            AsyncOperation<object> ao = (AsyncOperation<object>)_AsyncResult;
+            Gate.WaitOne(10000);
+            try { ThrowIfCancellationRequested(); ao.Complete(Input); }
+            catch (AsyncOperationCancelledException e) { ao.HandleException(e); }
+        }
+
+        public override void NotifyProgress(object progressInfo) { Progress = progressInfo; }
+
+        public override object PerformSyncRequestWithResult() { return Input; }
+    }
+
     public class UdtmCommonTests
     {
+        [Fact]
+        public void JobManagerBeginsAndEndsCallersJobs()
+        {
+            JobManager jm = new JobManager();
+            EchoJob withResult = (EchoJob)jm.CreateJob(typeof(EchoJob));
+            Job withoutResult = jm.CreateJob(Guid.NewGuid(), typeof(EchoJob));
+            withResult.Input = "done";
+            ManualResetEvent called = new ManualResetEvent(false);
+            IAsyncResult ar = jm.BeginJob(withResult.JobId, r => called.Set(), "state");
+            jm.BeginJob(withoutResult.JobId, null, null);
+            Assert.Equal("done", jm.EndJobWithResult(withResult.JobId));
+            jm.EndJob(withoutResult.JobId);
+            Assert.True(called.WaitOne(10000));
+            Assert.Equal("state", ar.AsyncState);
+            Assert.Throws<JobNotFoundException>(() => jm.EndJob(withResult.JobId));
+        }
+
+        [Fact]
+        public void CancelledJobEndsWithTheCancelException()
+        {
+            JobManager jm = new JobManager();
+            EchoJob job = (EchoJob)jm.CreateJob(typeof(EchoJob));
+            job.Gate.Reset();
+            jm.BeginJob(job.JobId, null, null);
+            jm.CancelJob(job.JobId);
+            job.Gate.Set();
+            Assert.Throws<AsyncOperationCancelledException>(() => jm.EndJob(job.JobId));
+        }
+
+        [Fact]
+        public void JobManagerRunsAJobSynchronouslyReportsProgressAndRemovesIt()
+        {
+            JobManager jm = new JobManager();
+            EchoJob job = (EchoJob)jm.CreateJob(typeof(EchoJob), jm);
+            job.Input = 7;
+            jm.NotifyProgress(job.JobId, 50);
+            Assert.Equal(7, jm.PerformSyncJobWithResult(job.JobId));
+            Assert.Equal(50, job.Progress);
+            jm.RemoveJob(job.JobId);
+            Assert.Throws<JobNotFoundException>(() => jm.PerformSyncJob(job.JobId));
+        }
+
+        [Fact]
+        public void AsyncOperationCompletesWakesTheWaiterAndCallsBack()
+        {
+            IAsyncResult seen = null;
+            ManualResetEvent called = new ManualResetEvent(false);
+            AsyncOperation<int> ao = new AsyncOperation<int>(ar => { seen = ar; called.Set(); }, null);
+            ThreadPool.QueueUserWorkItem(s => ao.Complete(42));
+            Assert.True(ao.AsyncWaitHandle.WaitOne(10000));
+            Assert.Equal(42, ao.Result);
+            Assert.True(called.WaitOne(10000));
+            Assert.Same(ao, seen);
+        }
+
+        [Fact]
+        public void AsyncOperationFailureIsRethrownFromResult()
+        {
+            AsyncOperation<int> ao = new AsyncOperation<int>(null, null);
+            Exception error = new TimeoutException();
+            ao.HandleException(error);
+            Assert.True(ao.IsCompleted);
+            Assert.Same(error, Assert.Throws<TimeoutException>(() => ao.Result));
+        }
+
+        [Fact]
+        public void CancelReachesTheRunningCodeOnlyBeforeCompletion()
+        {
+            AsyncOperation running = new AsyncOperation(null, null), done = new AsyncOperation(null, null);
+            done.Complete();
+            running.Cancel();
+            done.Cancel();
+            done.ThrowIfCancellationRequested();
+            Assert.Throws<AsyncOperationCancelledException>(() => running.ThrowIfCancellationRequested());
+            uDTM.Common.CancellationTokenSource source = new uDTM.Common.CancellationTokenSource();
+            source.Cancel();
+            Assert.True(source.Token.IsCancellationRequested);
+            Assert.Throws<AsyncOperationCancelledException>(() => source.Token.ThrowIfCancellationRequested());
+        }
+
         [Fact]
         public void TransactionManagerAnswersQueuedTransactionsAndCancelsOne()
         {
