@@ -37,6 +37,9 @@ namespace DeviceSD3.Tests
         [InlineData("A And B Or C", "Or And A B C")]
         [InlineData("(A Or B) And C", "And Or A B C")]
         [InlineData("Not A And B", "And Not A B")]
+        [InlineData("A Or B And C And D", "Or A And And B C D")]
+        [InlineData("A Or Not B And C", "Or A And Not B C")]
+        [InlineData("A And Not Not B", "And A Not Not B")]
         public void ExpressionParserGivesThePrefixForm(string expression, string prefix)
         {
             Assert.Equal(prefix, string.Join(" ", new ExpressionParser(expression).PrefixArray));

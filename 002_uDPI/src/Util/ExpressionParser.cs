@@ -93,7 +93,7 @@ namespace uDPI.Util
                         {
                             //Check the precedence
 
-                            if (operatorStack.Count > 0 && operatorStack.Peek() == "Not")
+                            while (operatorStack.Count > 0 && operatorStack.Peek() == "Not")
                             {
                                 string token = operatorStack.Pop();
                                 prefixCollection.Add(token);
@@ -103,7 +103,7 @@ namespace uDPI.Util
                         }
                     case "Or":
                         {
-                            if (operatorStack.Count > 0 && (operatorStack.Peek() == "And" || operatorStack.Peek() == "Not"))
+                            while (operatorStack.Count > 0 && (operatorStack.Peek() == "And" || operatorStack.Peek() == "Not"))
                             {
                                 string token = operatorStack.Pop();
                                 prefixCollection.Add(token);
