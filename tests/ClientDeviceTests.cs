@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
-using DeviceSD3.BL;
 using Frame;
 using uDPI.Common;
 using uDPI.Data;
@@ -22,7 +20,7 @@ namespace DeviceSD3.Tests
         /// </summary>
         private static IClientDevice Create(bool model, FrameUi frame)
         {
-            AssemblyPackageInformation package = new AssemblyPackageInformation(Path.GetDirectoryName(typeof(SD3Dtm).Assembly.Location));
+            AssemblyPackageInformation package = new AssemblyPackageInformation(Sd3Dtm.PackageFolder);
             return model ? DeviceFactory.CreateDeviceModel(1033, "SD-3", package, null, frame) : DeviceFactory.CreateDevice(1033, "SD-3", package, frame);
         }
 
@@ -132,7 +130,7 @@ namespace DeviceSD3.Tests
                 Assert.Null(device.UIConfiguration.GetWidgetDefinition("Unknown"));
                 MenuGroupDefinition menu = device.UIConfiguration.GetMenuGroupDefinition();
                 Assert.All(menu.Children.Cast<MenuGroupDefinition>(), M => Assert.NotNull(device.UIConfiguration.GetWidgetDefinition(M.Action)));
-                Assert.Equal(7, menu.Children.Count);
+                Assert.Equal(8, menu.Children.Count);
                 Assert.Null(device.UIConfiguration.GetMenuGroupDefinition("Unknown"));
             }
         }
