@@ -20,7 +20,7 @@ namespace DeviceSD3.Tests
         /// </summary>
         private static IClientDevice Create(bool model, FrameUi frame)
         {
-            AssemblyPackageInformation package = new AssemblyPackageInformation(Sd3Dtm.PackageFolder);
+            AssemblyPackageInformation package = new AssemblyPackageInformation(RunningDtm.PackageFolder);
             return model ? DeviceFactory.CreateDeviceModel(1033, "SD-3", package, null, frame) : DeviceFactory.CreateDevice(1033, "SD-3", package, frame);
         }
 

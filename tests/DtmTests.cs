@@ -16,7 +16,7 @@ namespace DeviceSD3.Tests
         [Fact]
         public void OfflineReadGivesTheDefaultsAndWriteChangesTheDataSet()
         {
-            using (Sd3Dtm dtm = new Sd3Dtm(online: false))
+            using (RunningDtm dtm = new RunningDtm(online: false))
             {
                 DpiList<ReadResult> read = Program.Read(dtm.Device, OperationMode.Offline, "DeviceTypeCode", "SwitchPoint", "Model");
                 Assert.Equal(new object[] { 58497UL, 10.5f, "SD-3" }, read.ConvertAll(R => R.GetValue()));
@@ -31,7 +31,7 @@ namespace DeviceSD3.Tests
         [Fact]
         public void OnlineReadAndWriteReachTheDeviceUntilCommunicationIsDisabled()
         {
-            using (Sd3Dtm dtm = new Sd3Dtm())
+            using (RunningDtm dtm = new RunningDtm())
             {
                 Assert.True(dtm.Sd3.CommunicationEnabled);
                 DpiList<ReadResult> read = Program.Read(dtm.Device, OperationMode.Online, "Tag", "Hysteresis", "Missing");
@@ -46,19 +46,19 @@ namespace DeviceSD3.Tests
 
                 Assert.True(dtm.Device.DisableCommunication());
                 Assert.False(dtm.Sd3.CommunicationEnabled);
-                Assert.Null(dtm.Device.Read(new OperationContext() { OperationMode = OperationMode.Online }, Sd3Dtm.Items("Tag"), R => { }, null, null));
+                Assert.Null(dtm.Device.Read(new OperationContext() { OperationMode = OperationMode.Online }, RunningDtm.Items("Tag"), R => { }, null, null));
             }
         }
 
         [Fact]
         public void UploadCopiesTheDeviceIntoTheDataSetWithProgress()
         {
-            using (Sd3Dtm dtm = new Sd3Dtm())
+            using (RunningDtm dtm = new RunningDtm())
             {
                 List<int> progress = new List<int>();
                 List<string> problems = new List<string>();
                 IAsyncResult upload = dtm.Device.BeginUpload(Guid.NewGuid(), P => progress.Add(P.PercentComplete), A => problems.Add(A.Details), problems.Add, null, null);
-                Assert.True(Sd3Dtm.Wait(upload));
+                Assert.True(RunningDtm.Wait(upload));
                 Assert.True(dtm.Device.EndUpload(upload));
                 Assert.Equal(new[] { 25, 50, 75, 100 }, progress);
                 Assert.Empty(problems);
@@ -72,14 +72,14 @@ namespace DeviceSD3.Tests
         [Fact]
         public void UploadAndDownloadOfAGivenListMoveOnlyThoseItems()
         {
-            using (Sd3Dtm dtm = new Sd3Dtm())
+            using (RunningDtm dtm = new RunningDtm())
             {
-                IAsyncResult upload = dtm.Device.BeginUpload(Guid.NewGuid(), Sd3Dtm.Items("Tag", "Hysteresis"), P => { }, A => { }, E => { }, null, null);
-                Assert.True(Sd3Dtm.Wait(upload) && dtm.Device.EndUpload(upload));
+                IAsyncResult upload = dtm.Device.BeginUpload(Guid.NewGuid(), RunningDtm.Items("Tag", "Hysteresis"), P => { }, A => { }, E => { }, null, null);
+                Assert.True(RunningDtm.Wait(upload) && dtm.Device.EndUpload(upload));
                 Assert.Equal(new object[] { "LINE-4 SWITCH", 0.75f, 10.5f }, new[] { dtm.Offline("Tag").Value, dtm.Offline("Hysteresis").Value, dtm.Offline("SwitchPoint").Value });
 
-                IAsyncResult download = dtm.Device.BeginDownload(Guid.NewGuid(), Sd3Dtm.Items("SwitchDelay"), P => { }, A => { }, E => { }, null, null);
-                Assert.True(Sd3Dtm.Wait(download) && dtm.Device.EndDownload(download));
+                IAsyncResult download = dtm.Device.BeginDownload(Guid.NewGuid(), RunningDtm.Items("SwitchDelay"), P => { }, A => { }, E => { }, null, null);
+                Assert.True(RunningDtm.Wait(download) && dtm.Device.EndDownload(download));
                 Assert.Equal(new object[] { 100UL, "LINE-4 SWITCH" }, new[] { dtm.Online("SwitchDelay"), dtm.Online("Tag") });
             }
         }
@@ -87,12 +87,12 @@ namespace DeviceSD3.Tests
         [Fact]
         public void DownloadWritesTheDataSetToTheDevice()
         {
-            using (Sd3Dtm dtm = new Sd3Dtm())
+            using (RunningDtm dtm = new RunningDtm())
             {
                 Program.Write(dtm.Device, OperationMode.Offline, new WriteSpecifier("Tag", new DataValue(DataType.String, "NEW")));
                 List<string> problems = new List<string>();
                 IAsyncResult download = dtm.Device.BeginDownload(Guid.NewGuid(), P => { }, A => problems.Add(A.Details), problems.Add, null, null);
-                Assert.True(Sd3Dtm.Wait(download));
+                Assert.True(RunningDtm.Wait(download));
                 Assert.True(dtm.Device.EndDownload(download));
                 Assert.Empty(problems);
                 Assert.Equal(new object[] { "NEW", 10.5f, 100UL, false, 1UL }, new[] { dtm.Online("Tag"), dtm.Online("SwitchPoint"), dtm.Online("SwitchDelay"), dtm.Online("OutputInverted"), dtm.Online("DisplayPrecision") });
@@ -102,11 +102,11 @@ namespace DeviceSD3.Tests
         [Fact]
         public void CancellingAnUploadStopsItAtTheNextGroup()
         {
-            using (Sd3Dtm dtm = new Sd3Dtm())
+            using (RunningDtm dtm = new RunningDtm())
             {
                 IAsyncResult upload = null;
                 upload = dtm.Device.BeginUpload(Guid.NewGuid(), P => dtm.Device.CancelUploadDownload(upload), A => { }, E => { }, null, null);
-                Assert.True(Sd3Dtm.Wait(upload));
+                Assert.True(RunningDtm.Wait(upload));
                 Assert.Throws<uDPI.Util.DpiAsyncOperationCancelledException>(() => dtm.Device.EndUpload(upload));
                 Assert.Equal(58497UL, dtm.Offline("DeviceTypeCode").Value);
                 Assert.Equal("SD3", dtm.Offline("Tag").Value);
@@ -116,23 +116,23 @@ namespace DeviceSD3.Tests
         [Fact]
         public void UploadReportsWhatItCannotDo()
         {
-            using (Sd3Dtm dtm = new Sd3Dtm(online: false))
+            using (RunningDtm dtm = new RunningDtm(online: false))
             {
                 List<string> aborts = new List<string>();
                 IAsyncResult upload = dtm.Device.BeginUpload(Guid.NewGuid(), P => { }, A => aborts.Add(A.Details), E => { }, null, null);
-                Assert.True(Sd3Dtm.Wait(upload));
+                Assert.True(RunningDtm.Wait(upload));
                 Assert.False(dtm.Device.EndUpload(upload));
 
                 Assert.True(dtm.Device.EnableCommunication(dtm.Sd3));
                 upload = dtm.Device.BeginUpload(Guid.NewGuid(), new DpiList<ReadSpecifier>(), P => { }, A => aborts.Add(A.Details), E => { }, null, null);
-                Assert.True(Sd3Dtm.Wait(upload));
+                Assert.True(RunningDtm.Wait(upload));
                 Assert.False(dtm.Device.EndUpload(upload));
                 Assert.Equal(2, aborts.Count);
 
                 List<string> errors = new List<string>();
                 dtm.Sd3.Parameters.Remove("Hysteresis");
                 upload = dtm.Device.BeginUpload(Guid.NewGuid(), P => { }, A => { }, E => errors.Add(E), null, null);
-                Assert.True(Sd3Dtm.Wait(upload));
+                Assert.True(RunningDtm.Wait(upload));
                 Assert.False(dtm.Device.EndUpload(upload));
                 Assert.Contains("Hysteresis", Assert.Single(errors));
             }
@@ -142,8 +142,8 @@ namespace DeviceSD3.Tests
         public void TheDeviceIsNotCreatedForAnUnknownTypeOrLanguage()
         {
             Assert.Null(SD3Dtm.StartServerDevice(1031, new OfflineDataSet()));
-            Assert.Null(DeviceFactory.CreateDevice(1033, "SD-4", new AssemblyPackageInformation(Sd3Dtm.PackageFolder), new OfflineDataSet()));
-            Assert.Null(DeviceFactory.CreateDevice(1033, "SD-3", new AssemblyPackageInformation(Sd3Dtm.PackageFolder + "/missing"), new OfflineDataSet()));
+            Assert.Null(DeviceFactory.CreateDevice(1033, "SD-4", new AssemblyPackageInformation(RunningDtm.PackageFolder), new OfflineDataSet()));
+            Assert.Null(DeviceFactory.CreateDevice(1033, "SD-3", new AssemblyPackageInformation(RunningDtm.PackageFolder + "/missing"), new OfflineDataSet()));
         }
     }
 }

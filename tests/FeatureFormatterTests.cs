@@ -10,16 +10,16 @@ namespace DeviceSD3.Tests
 {
     public class FeatureFormatterTests
     {
-        private static void Upload(Sd3Dtm dtm)
+        private static void Upload(RunningDtm dtm)
         {
             IAsyncResult upload = dtm.Device.BeginUpload(Guid.NewGuid(), P => { }, A => { }, E => { }, null, null);
-            Assert.True(Sd3Dtm.Wait(upload));
+            Assert.True(RunningDtm.Wait(upload));
         }
 
         [Fact]
         public void TheSd3FeatureFollowsTheDeviceIdentity()
         {
-            using (Sd3Dtm dtm = new Sd3Dtm())
+            using (RunningDtm dtm = new RunningDtm())
             {
                 Assert.False(dtm.Device.IsFeatureEnabled("SD3"));
                 Upload(dtm);
@@ -39,7 +39,7 @@ namespace DeviceSD3.Tests
         [InlineData("Not SD3 Or Other", false)]
         public void FeatureSetsCombineAndOrNotAndParentheses(string expression, bool match)
         {
-            using (Sd3Dtm dtm = new Sd3Dtm())
+            using (RunningDtm dtm = new RunningDtm())
             {
                 Upload(dtm);
                 Assert.Equal(match, dtm.Device.IsFeatureSetMatch(expression));
@@ -49,13 +49,13 @@ namespace DeviceSD3.Tests
         [Fact]
         public void DownloadSkipsAnItemWhoseFeatureIsOff()
         {
-            using (Sd3Dtm dtm = new Sd3Dtm(online: false))
+            using (RunningDtm dtm = new RunningDtm(online: false))
             {
                 Program.Write(dtm.Device, OperationMode.Offline, new WriteSpecifier("Tag", new DataValue(DataType.String, "NEW")));
                 dtm.Sd3.Parameters["DeviceTypeCode"] = new DataValue(DataType.UnsignedInt, 0x1234UL);
                 Assert.True(dtm.Device.EnableCommunication(dtm.Sd3));
                 IAsyncResult download = dtm.Device.BeginDownload(Guid.NewGuid(), P => { }, A => { }, E => { }, null, null);
-                Assert.True(Sd3Dtm.Wait(download));
+                Assert.True(RunningDtm.Wait(download));
                 Assert.True(dtm.Device.EndDownload(download));
                 Assert.Equal("NEW", dtm.Online("Tag"));
                 Assert.Equal(true, dtm.Online("OutputInverted"));
@@ -71,7 +71,7 @@ namespace DeviceSD3.Tests
         [InlineData("NoSuchFormatter", 7, null, "7")]
         public void FormattedTextComesFromTheConfiguredFormatter(string formatter, object value, string format, string text)
         {
-            using (Sd3Dtm dtm = new Sd3Dtm())
+            using (RunningDtm dtm = new RunningDtm())
             {
                 Upload(dtm);
                 Assert.Equal(text, dtm.Device.GetFormattedText(formatter, value, format));
@@ -81,7 +81,7 @@ namespace DeviceSD3.Tests
         [Fact]
         public void StringsComeFromTheEnglishTable()
         {
-            using (Sd3Dtm dtm = new Sd3Dtm(online: false))
+            using (RunningDtm dtm = new RunningDtm(online: false))
             {
                 Assert.Equal("Switch point", dtm.Device.ResourceProvider.GetString("LBL_SWITCH_POINT"));
                 Assert.Equal("LBL_NONE", dtm.Device.ResourceProvider.GetString("LBL_NONE"));

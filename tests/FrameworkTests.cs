@@ -19,7 +19,7 @@ namespace DeviceSD3.Tests
             string file = Path.GetTempFileName();
             File.WriteAllText(file, "<configuration><configurationElementTypeSection>"
                 + "<add name='Variable' type='uDPI.Common.VariableDefinition, uDPI'/></configurationElementTypeSection>" + sections + "</configuration>");
-            FDADeviceConfiguration configuration = new FDADeviceConfiguration(new TypeLoader(new DPIPackage(new AssemblyPackageInformation(Sd3Dtm.PackageFolder), Sd3Dtm.Log), Sd3Dtm.Log), Sd3Dtm.Log);
+            FDADeviceConfiguration configuration = new FDADeviceConfiguration(new TypeLoader(new DPIPackage(new AssemblyPackageInformation(RunningDtm.PackageFolder), RunningDtm.Log), RunningDtm.Log), RunningDtm.Log);
             loaded = configuration.Load(file);
             File.Delete(file);
             return configuration;
@@ -56,7 +56,7 @@ namespace DeviceSD3.Tests
         [Fact]
         public void TheDeviceRegistryIsReadFromItsText()
         {
-            DeviceTypes registry = DeviceTypes.Serialize(File.ReadAllText(Path.Combine(Sd3Dtm.PackageFolder, "DeviceRegistry.xml")));
+            DeviceTypes registry = DeviceTypes.Serialize(File.ReadAllText(Path.Combine(RunningDtm.PackageFolder, "DeviceRegistry.xml")));
             DeviceType sd3 = registry.GetDeviceType("SD-3");
             Assert.Equal("SD3/Protocol.xml", sd3.PacakgeInfo.ProtocolConfiguration);
             Assert.Equal("uDPI.DataAccess.Online.OnlineDataSource, uDPI", sd3.DataSources.DataSource.Find(D => D.Name == "Online").Type);

@@ -16,7 +16,7 @@ namespace DeviceSD3.Tests
         [Fact]
         public void ADeviceModelGoesOffline()
         {
-            using (DeviceModel model = DeviceFactory.CreateDeviceModel(1033, "SD-3", new AssemblyPackageInformation(Sd3Dtm.PackageFolder), new OfflineDataSet(), new FrameUi()))
+            using (DeviceModel model = DeviceFactory.CreateDeviceModel(1033, "SD-3", new AssemblyPackageInformation(RunningDtm.PackageFolder), new OfflineDataSet(), new FrameUi()))
             {
                 List<bool> states = new List<bool>();
                 model.OnlineStateChangedEvent += states.Add;
@@ -37,7 +37,7 @@ namespace DeviceSD3.Tests
         [Fact]
         public void AnOfflineWriteAnswersEveryNamedItem()
         {
-            using (Sd3Dtm dtm = new Sd3Dtm(online: false))
+            using (RunningDtm dtm = new RunningDtm(online: false))
             {
                 DpiList<WriteResult> results = Program.Write(dtm.Device, OperationMode.Offline,
                     new WriteSpecifier("Tag", new DataValue(DataType.String, "A")),
@@ -56,7 +56,7 @@ namespace DeviceSD3.Tests
         [InlineData("5.55", false)]
         public void AFloatFormatTakesWholeNumbers(string value, bool valid)
         {
-            FloatFormatValidator validator = new FloatFormatValidator(new FormatValidatorDefinition() { Format = "3.1f" }, null, Sd3Dtm.Log);
+            FloatFormatValidator validator = new FloatFormatValidator(new FormatValidatorDefinition() { Format = "3.1f" }, null, RunningDtm.Log);
             Assert.Equal(valid, validator.IsValid(value));
         }
 
@@ -64,16 +64,16 @@ namespace DeviceSD3.Tests
         public void AServerReadCancelledBeforeItRunsNeverRuns()
         {
             GatedDataSet dataSet = new GatedDataSet();
-            using (Sd3Dtm dtm = new Sd3Dtm(dataSet, false))
+            using (RunningDtm dtm = new RunningDtm(dataSet, false))
             {
                 OperationContext offline = new OperationContext() { OperationMode = OperationMode.Offline };
                 bool cancelledRan = false;
-                IAsyncResult first = dtm.Device.Read(offline, Sd3Dtm.Items("Tag"), R => { }, null, null);
+                IAsyncResult first = dtm.Device.Read(offline, RunningDtm.Items("Tag"), R => { }, null, null);
                 Assert.True(dataSet.Reading.WaitOne(20000));
-                IAsyncResult cancelled = dtm.Device.Read(offline, Sd3Dtm.Items("Model"), R => cancelledRan = true, null, null);
+                IAsyncResult cancelled = dtm.Device.Read(offline, RunningDtm.Items("Model"), R => cancelledRan = true, null, null);
                 dtm.Device.CancelRequest(cancelled, OperationMode.Offline);
                 dataSet.Gate.Set();
-                Assert.True(Sd3Dtm.Wait(first));
+                Assert.True(RunningDtm.Wait(first));
                 Program.Read(dtm.Device, OperationMode.Offline, "SwitchPoint");
                 Assert.Equal(new[] { "Tag", "SwitchPoint" }, dataSet.Reads);
                 Assert.False(cancelledRan || cancelled.IsCompleted);

@@ -17,7 +17,7 @@ namespace DeviceSD3.Tests
     /// <summary>
     /// A started SD-3 server device with the frame's offline data set and the SD-3 device stand-in.
     /// </summary>
-    public sealed class Sd3Dtm : IDisposable
+    public sealed class RunningDtm : IDisposable
     {
         public static readonly string PackageFolder = Path.GetDirectoryName(typeof(SD3Dtm).Assembly.Location);
         public static readonly uDPI.Log.ILogger Log = new uDPI.Log.Logger("Tests", PackageFolder);
@@ -26,7 +26,7 @@ namespace DeviceSD3.Tests
         public readonly SD3Device Sd3 = new SD3Device();
         public readonly IServerDevice Device;
 
-        public Sd3Dtm(IOfflineCommunicationChannel channel = null, bool online = true)
+        public RunningDtm(IOfflineCommunicationChannel channel = null, bool online = true)
         {
             Device = SD3Dtm.StartServerDevice(Constants.ENGLISH, channel ?? DataSet);
             Assert.NotNull(Device);
