@@ -43,6 +43,7 @@ namespace DeviceSD3.Tests
     {
         public readonly ManualResetEvent Gate = new ManualResetEvent(true);
         public object Input, Progress;
+        public Exception Failure;
 
         public EchoJob(IJobManager jobManager) : base(jobManager) { }
 
@@ -52,6 +53,7 @@ namespace DeviceSD3.Tests
         {
             AsyncOperation<object> ao = (AsyncOperation<object>)_AsyncResult;
             Gate.WaitOne(10000);
+            if (Failure != null) throw Failure;
             try { ThrowIfCancellationRequested(); ao.Complete(Input); }
             catch (AsyncOperationCancelledException e) { ao.HandleException(e); }
         }
@@ -81,7 +83,7 @@ namespace DeviceSD3.Tests
         }
 
         [Fact]
-        public void CancelledJobEndsWithTheCancelException()
+        public void CancelledOrFailedJobEndsWithItsException()
         {
             JobManager jm = new JobManager();
             EchoJob job = (EchoJob)jm.CreateJob(typeof(EchoJob));
@@ -90,6 +92,10 @@ namespace DeviceSD3.Tests
             jm.CancelJob(job.JobId);
             job.Gate.Set();
             Assert.Throws<AsyncOperationCancelledException>(() => jm.EndJob(job.JobId));
+            EchoJob failing = (EchoJob)jm.CreateJob(typeof(EchoJob));
+            failing.Failure = new TimeoutException();
+            Assert.True(jm.BeginJob(failing.JobId, null, null).AsyncWaitHandle.WaitOne(10000));
+            Assert.Same(failing.Failure, Assert.Throws<TimeoutException>(() => jm.EndJob(failing.JobId)));
         }
 
         [Fact]

@@ -63,7 +63,7 @@ namespace uDTM.Common
         {
             //The client triggering cancellation will want to know whether his operation was successfully cancelled.
             //By throwing this type, the code knows that cancelling the operation completed successfully.
-            if (_IsCancellationRequested)
+            if (IsCancellationRequested)
             {
                 // Thrown with a fixed message. Callers tell a cancelled stop from a real failure
                 // by this exception type.

@@ -136,7 +136,7 @@ namespace uDTM.Common.DataContracts
         ///<summary>
         ///A device connection has been supposed to exist, but does not exist. 
         ///</summary>
-        Bad_Timeout = 0x80850000,
+        Bad_Timeout = 0x800A0000,
 
         ///<summary>
         ///There is more than one device connection. 

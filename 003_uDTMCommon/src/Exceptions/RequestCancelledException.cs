@@ -6,6 +6,7 @@ using System;
 
 namespace uDTM.Common.Exceptions
 {
+    [Serializable]
     public class RequestCancelledException : uException
     {
         public RequestCancelledException() { }

@@ -128,11 +128,13 @@ namespace uDTM.Common.JobManager
         {
             // The operation's id is the job id, so the operation and the job share one identifier.
             // A second Begin replaces the previous operation.
-            _AsyncResult = new AsyncOperation<object>(_JobId, callback, asyncState);
+            AsyncOperation<object> ao = new AsyncOperation<object>(_JobId, callback, asyncState);
+            _AsyncResult = ao;
             JobDelegate d = new JobDelegate(Execute);
             // BeginInvoke queues Execute to the thread pool and returns at once. The callback
-            // passed to Begin goes to the operation, not to the delegate.
-            d.BeginInvoke(null, null);
+            // passed to Begin goes to the operation, not to the delegate. An exception that
+            // Execute throws fails the operation, so End rethrows it instead of waiting forever.
+            d.BeginInvoke(A => { try { d.EndInvoke(A); } catch (Exception e) { ao.HandleException(e); } }, null);
             return _AsyncResult;
         }
 

@@ -77,6 +77,12 @@ namespace uDTM.Common.TransactionManager
         {
             if (isDisposable)
             { // clean up managed resource
+                AutoResetEvent transactionEvent = _TransactionEvent;
+                _TransactionEvent = null;
+                if (transactionEvent != null)
+                {
+                    transactionEvent.Close();
+                }
             }
         }
 
