@@ -44,6 +44,43 @@ namespace DeviceSD3.Tests
             Assert.True((bool)device.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(device, args), name);
         }
 
+        [Fact]
+        public void AClientDeviceFailsARequestWhoseCallbackThrowsAndServesTheNext()
+        {
+            using (RunningDtm dtm = new RunningDtm(online: false))
+            using (IClientDevice device = Create(false, new FrameUi() { ServerDevice = dtm.Device }))
+            {
+                device.GetType().GetMethod("Start", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(device, null);
+                OperationContext offline = new OperationContext() { OperationMode = OperationMode.Offline };
+                DpiList<ReadResult> results = null;
+                System.IAsyncResult failed = device.Read(offline, RunningDtm.Items("Tag"), R => { throw new System.InvalidOperationException(); }, null, null);
+                System.IAsyncResult next = device.Read(offline, RunningDtm.Items("Model"), R => results = R, null, null);
+                Assert.True(RunningDtm.Wait(failed) && RunningDtm.Wait(next));
+                Assert.Equal("SD-3", results[0].GetValue());
+            }
+        }
+
+        [Fact]
+        public void ADeviceModelsUploadAndDownloadEndFailedWhenTheirLastGroupFails()
+        {
+            OfflineDataSet dataSet = new OfflineDataSet();
+            SD3Device sd3 = new SD3Device();
+            using (DeviceModel model = DeviceFactory.CreateDeviceModel(1033, "SD-3", new AssemblyPackageInformation(RunningDtm.PackageFolder), dataSet, new FrameUi()))
+            {
+                Step(model, "InitializeFDAConfiguration", "SD3/FDA.xml");
+                Assert.True(model.EnableCommunication(sd3));
+                sd3.Parameters.Remove("OutputInverted");
+                System.IAsyncResult upload = model.BeginUpload(System.Guid.NewGuid(), P => { }, A => { }, E => { }, null, null);
+                Assert.True(RunningDtm.Wait(upload));
+                Assert.False(model.EndUpload(upload));
+
+                dataSet.Values.Remove("Hysteresis");
+                System.IAsyncResult download = model.BeginDownload(System.Guid.NewGuid(), P => { }, A => { }, E => { }, null, null);
+                Assert.True(RunningDtm.Wait(download));
+                Assert.False(model.EndDownload(download));
+            }
+        }
+
         [Theory]
         [InlineData("Tag", "SD3", true)]
         [InlineData("Tag", "", false)]

@@ -114,7 +114,7 @@ namespace DeviceSD3.Tests
         }
 
         [Fact]
-        public void UploadReportsWhatItCannotDo()
+        public void UploadAndDownloadReportWhatTheyCannotDo()
         {
             using (RunningDtm dtm = new RunningDtm(online: false))
             {
@@ -122,12 +122,15 @@ namespace DeviceSD3.Tests
                 IAsyncResult upload = dtm.Device.BeginUpload(Guid.NewGuid(), P => { }, A => aborts.Add(A.Details), E => { }, null, null);
                 Assert.True(RunningDtm.Wait(upload));
                 Assert.False(dtm.Device.EndUpload(upload));
+                upload = dtm.Device.BeginUpload(Guid.NewGuid(), RunningDtm.Items("Tag"), P => { }, A => aborts.Add(A.Details), E => { }, null, null);
+                Assert.True(RunningDtm.Wait(upload));
+                Assert.False(dtm.Device.EndUpload(upload));
 
                 Assert.True(dtm.Device.EnableCommunication(dtm.Sd3));
                 upload = dtm.Device.BeginUpload(Guid.NewGuid(), new DpiList<ReadSpecifier>(), P => { }, A => aborts.Add(A.Details), E => { }, null, null);
                 Assert.True(RunningDtm.Wait(upload));
                 Assert.False(dtm.Device.EndUpload(upload));
-                Assert.Equal(2, aborts.Count);
+                Assert.Equal(3, aborts.Count);
 
                 List<string> errors = new List<string>();
                 dtm.Sd3.Parameters.Remove("Hysteresis");
@@ -135,6 +138,14 @@ namespace DeviceSD3.Tests
                 Assert.True(RunningDtm.Wait(upload));
                 Assert.False(dtm.Device.EndUpload(upload));
                 Assert.Contains("Hysteresis", Assert.Single(errors));
+
+                dtm.Sd3.Parameters["Hysteresis"] = dtm.Offline("Hysteresis");
+                dtm.DataSet.Values.Remove("Tag");
+                errors.Clear();
+                IAsyncResult download = dtm.Device.BeginDownload(Guid.NewGuid(), P => { }, A => { }, E => errors.Add(E), null, null);
+                Assert.True(RunningDtm.Wait(download));
+                Assert.False(dtm.Device.EndDownload(download));
+                Assert.Contains("Tag", Assert.Single(errors));
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Frame;
 using uDPI.Common;
 using uDPI.DataTypes;
@@ -59,6 +60,12 @@ namespace DeviceSD3.Tests
                 Assert.True(dtm.Device.EndDownload(download));
                 Assert.Equal("NEW", dtm.Online("Tag"));
                 Assert.Equal(true, dtm.Online("OutputInverted"));
+
+                List<string> errors = new List<string>();
+                download = dtm.Device.BeginDownload(Guid.NewGuid(), RunningDtm.Items("Tag", "OutputInverted"), P => { }, A => { }, errors.Add, null, null);
+                Assert.True(RunningDtm.Wait(download));
+                Assert.True(dtm.Device.EndDownload(download));
+                Assert.Empty(errors);
             }
         }
 

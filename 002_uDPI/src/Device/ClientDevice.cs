@@ -661,13 +661,14 @@ namespace uDPI.Device
                 return;
             }
 
-            if (_FrameUi == null)
+            IFrameUi frameUi = _FrameUi;
+            if (frameUi == null)
             {
                 _Log.Error("ClientDevice::ExecuteRequest(Read):Failed to execute request, IFrameUi instance is null", LogType.Application);
                 return;
             }
 
-            _FrameUi.Read(readRequest.Context, readRequest.ReadSpecifiers, out readResults);
+            frameUi.Read(readRequest.Context, readRequest.ReadSpecifiers, out readResults);
 
             if (readRequest.ReadCallback != null)
             {
@@ -700,13 +701,14 @@ namespace uDPI.Device
                 return;
             }
 
-            if (_FrameUi == null)
+            IFrameUi frameUi = _FrameUi;
+            if (frameUi == null)
             {
                 _Log.Error("ClientDevice::ExecuteRequest(Write):Failed to execute request, IFrameUi instance is null", LogType.Application);
                 return;
             }
 
-            _FrameUi.Write(writeRequest.Context, writeRequest.WriteSpecifiers, out writeResults);
+            frameUi.Write(writeRequest.Context, writeRequest.WriteSpecifiers, out writeResults);
 
             if (writeRequest.WriteCallback != null)
             {
@@ -743,16 +745,25 @@ namespace uDPI.Device
                     continue;
                 }
 
-                if (queueItem is DPIReadRequest)
+                try
                 {
-                    var readRequest = queueItem as DPIReadRequest;
-                    ExecuteRequest(readRequest);
-                }
+                    if (queueItem is DPIReadRequest)
+                    {
+                        var readRequest = queueItem as DPIReadRequest;
+                        ExecuteRequest(readRequest);
+                    }
 
-                else if (queueItem is DPIWriteRequest)
+                    else if (queueItem is DPIWriteRequest)
+                    {
+                        var writeRequest = queueItem as DPIWriteRequest;
+                        ExecuteRequest(writeRequest);
+                    }
+                }
+                catch (Exception e)
                 {
-                    var writeRequest = queueItem as DPIWriteRequest;
-                    ExecuteRequest(writeRequest);
+                    // A failing frame or callback fails its own request only, and the worker goes on.
+                    _Log.Exception("ClientDevice::AsyncReadWrite:Failed to execute request", e, LogType.Application);
+                    queueItem.AsyncResult.HandleException(e);
                 }
             }
         }

@@ -291,7 +291,8 @@ namespace uDPI.Device
             if (_FeatureManager != null)
             {
 
-                _FeatureResetEvent = new AutoResetEvent(false);
+                _FeatureResetEvent = _FeatureResetEvent ?? new AutoResetEvent(false);
+                _FeatureManager.FeaturesReadComplete -= OnFeaturesReadComplete;
                 _FeatureManager.FeaturesReadComplete += OnFeaturesReadComplete;
                 _FeatureManager.SubscribeAll(OperationMode.Online);
                 _FeatureResetEvent.WaitOne();
@@ -353,7 +354,8 @@ namespace uDPI.Device
         {
             if (_FormatterManager != null)
             {
-                _FormatterResetEvent = new AutoResetEvent(false);
+                _FormatterResetEvent = _FormatterResetEvent ?? new AutoResetEvent(false);
+                _FormatterManager.FormattersReadComplete -= OnFormattersReadComplete;
                 _FormatterManager.FormattersReadComplete += OnFormattersReadComplete;
                 _FormatterManager.SubscribeAll(OperationMode.Online);
                 _FormatterResetEvent.WaitOne();
@@ -806,6 +808,7 @@ namespace uDPI.Device
                 return ret;
             }
 
+            DisableCommunication();
             try
             {
                 _OnlineDataSource = Activator.CreateInstance(sourceType, communicationChannel, _DPIContainer, _Log) as IDataSource;
@@ -965,7 +968,7 @@ namespace uDPI.Device
                 }
 
 
-                Dictionary<string, List<string>> uploadItemDictionary = _OnlineDataSource.GroupVariablesByCommand(uploadItems, Operations.Get);
+                Dictionary<string, List<string>> uploadItemDictionary = _OnlineDataSource?.GroupVariablesByCommand(uploadItems, Operations.Get);
 
                 if (uploadItemDictionary == null || uploadItemDictionary.Count == 0)
                 {
@@ -1041,7 +1044,7 @@ namespace uDPI.Device
                 }
 
 
-                Dictionary<string, List<string>> downloadItemDictionary = _OnlineDataSource.GroupVariablesByCommand(downloadItems, Operations.Get);
+                Dictionary<string, List<string>> downloadItemDictionary = _OnlineDataSource?.GroupVariablesByCommand(downloadItems, Operations.DownLoading);
 
                 if (downloadItemDictionary == null || downloadItemDictionary.Count == 0)
                 {
@@ -1157,6 +1160,7 @@ namespace uDPI.Device
                         if (readResult == null)
                         {
                             _Log.Error("DeviceModel::ProcessUpload:Read Failed. Return response is null or invalid", LogType.Application);
+                            uploadResult = false;
                             return;
                         }
                         var failure = readResult?.Find(R => R.IsStatusBad());
@@ -1164,7 +1168,7 @@ namespace uDPI.Device
                         {
                             StringBuilder failureMsg = new StringBuilder("Read failed for the below Item(s)." + Environment.NewLine);
 
-                            foreach (var item in readResult)
+                            foreach (var item in readResult.FindAll(R => R.IsStatusBad()))
                             {
                                 VariableDefinition vblDef = _FDADeviceConfiguration.GetVariableDefinition(item.Name);
                                 if (vblDef == null)
@@ -1202,9 +1206,7 @@ namespace uDPI.Device
                             StringBuilder writeFailureMsg = new StringBuilder("Write Offline failed for the below Item(s)." + Environment.NewLine);
                             foreach (var item in writeResult)
                             {
-                                var itemResult = writeResult.Find(W => W.IsStatusBad());
-
-                                if (itemResult != null)
+                                if (item.IsStatusBad())
                                 {
                                     VariableDefinition varDef = _FDADeviceConfiguration.GetVariableDefinition(item.Name);
 
@@ -1216,7 +1218,7 @@ namespace uDPI.Device
                                     writeFailureMsg.AppendLine(_ResourceProvider.GetString(varDef.Label));
                                 }
                             }
-                            if (!string.IsNullOrEmpty(writeFailureMsg.ToString()))
+                            if (writeResult.Find(W => W.IsStatusBad()) != null)
                             {
                                 _Log.Error(string.Format("DeviceModel::ProcessUpload: {0}", writeFailureMsg.ToString()), LogType.Application);
                             }
@@ -1239,6 +1241,10 @@ namespace uDPI.Device
 
                     result.AsyncWaitHandle.WaitOne();
                     itemsUploaded++;
+                }
+                if (!asyncOperation.IsCompleted)
+                {
+                    asyncOperation.Complete(uploadResult);
                 }
 
             }
@@ -1345,6 +1351,7 @@ namespace uDPI.Device
                         if (readResult == null)
                         {
                             _Log.Error("DeviceModel::ProcessDownload:Read Failed. Return response is null or invalid", LogType.Application);
+                            downloadResult = false;
                             return;
                         }
                         var failure = readResult?.Find(R => R.IsStatusBad());
@@ -1352,7 +1359,7 @@ namespace uDPI.Device
                         {
                             var failureMsg = new StringBuilder("Read Offline failed for the below Items.");
 
-                            foreach (var downloadItem in itemsToRead)
+                            foreach (var downloadItem in readResult.FindAll(R => R.IsStatusBad()))
                             {
 
                                 VariableDefinition vblDef = _FDADeviceConfiguration?.GetVariableDefinition(downloadItem.Name);
@@ -1385,6 +1392,7 @@ namespace uDPI.Device
                             DpiList<WriteResult> writeResult = _OnlineDataSource?.EndWrite(result3);
                             if (writeResult == null)
                             {
+                                downloadResult = false;
                                 return;
                             }
                             var itemResult = writeResult.Find(W => W.IsStatusBad());
@@ -1392,7 +1400,7 @@ namespace uDPI.Device
                             {
                                 StringBuilder writeFailureMsg = new StringBuilder();
                                 writeFailureMsg.AppendLine("Write Item Failed for the below Items.");
-                                foreach (var item in itemsToWrite)
+                                foreach (var item in writeResult.FindAll(W => W.IsStatusBad()))
                                 {
                                     var varDef = _FDADeviceConfiguration.GetVariableDefinition(item.Name);
                                     if (varDef == null)
@@ -1433,6 +1441,10 @@ namespace uDPI.Device
 
 
 
+                }
+                if (!asyncOperation.IsCompleted)
+                {
+                    asyncOperation.Complete(downloadResult);
                 }
             }
             catch (DpiAsyncOperationCancelledException e)

@@ -146,6 +146,7 @@ namespace uDPI.Device
                 _Log.Error(string.Format(@"ServerDevice::EnableCommunication:Failed to initialize online datasource - {0}, failed to load DatasSource Type {1}", dataSourceType.Name, dataSourceType.Type), LogType.Application);
                 return false;
             }
+            DisableCommunication();
             try
             {
                 _OnlineDataSource = Activator.CreateInstance(type, communicationChannel, _DPIContainer, _Log) as uDPI.DataAccess.IDataSource;
@@ -327,7 +328,7 @@ namespace uDPI.Device
                     asyncOperation?.Complete(false);
                     return;
                 }
-                Dictionary<string, List<string>> getCustomItemsDictionary = _OnlineDataSource.GroupVariablesByCommand(uploadItems, Operations.Upload);
+                Dictionary<string, List<string>> getCustomItemsDictionary = _OnlineDataSource?.GroupVariablesByCommand(uploadItems, Operations.Upload);
 
 
                 if (getCustomItemsDictionary == null || getCustomItemsDictionary.Count == 0)
@@ -395,7 +396,7 @@ namespace uDPI.Device
                     asyncOperation?.Complete(false);
                     return;
                 }
-                Dictionary<string, List<string>> getCustomItemsDictionary = _OnlineDataSource?.GroupVariablesByCommand(downloadItems, Operations.Upload);
+                Dictionary<string, List<string>> getCustomItemsDictionary = _OnlineDataSource?.GroupVariablesByCommand(downloadItems, Operations.DownLoading);
 
 
                 if (getCustomItemsDictionary == null || getCustomItemsDictionary.Count == 0)
@@ -504,6 +505,7 @@ namespace uDPI.Device
                                 if (reads == null)
                                 {
                                     _Log.Error(@"ServerDevice::ProcessUpload:Read Failed. Return response is null or invalid", LogType.Application);
+                                    uploadResult = false;
                                     return;
                                 }
 
@@ -513,7 +515,7 @@ namespace uDPI.Device
                                 {
                                     StringBuilder errorMessage = new StringBuilder("Read failed for the below Item(s)." + Environment.NewLine);
 
-                                    foreach (var readResult in reads)
+                                    foreach (var readResult in reads.FindAll(R => R.IsStatusBad()))
                                     {
                                         VariableDefinition variableDef = _FDADeviceConfiguration.GetVariableDefinition(readResult.Name);
                                         if (variableDef == null)
@@ -552,9 +554,7 @@ namespace uDPI.Device
 
                                         foreach (var writeResult in writes)
                                         {
-                                            var failedWriteItem = writes.Find(W => W.IsStatusBad());
-
-                                            if (failedWriteItem != null)
+                                            if (writeResult.IsStatusBad())
                                             {
                                                 VariableDefinition variableDef = _FDADeviceConfiguration.GetVariableDefinition(writeResult.Name);
                                                 if (variableDef == null)
@@ -583,6 +583,10 @@ namespace uDPI.Device
                         ar.AsyncWaitHandle.WaitOne();
                         itemsUploaded++;
                     }
+                    if (!asyncOperation.IsCompleted)
+                    {
+                        asyncOperation.Complete(uploadResult);
+                    }
                 }
                 catch (DpiAsyncOperationCancelledException dce)
                 {
@@ -594,7 +598,7 @@ namespace uDPI.Device
         private bool ProcessDownload(List<List<string>> downloadItems, ProgressCallback progressCallback, AbortCallback abortCallback, ErrorCallback errorCallback, DpiAsyncOperation<bool> asyncOperation)
         {
             int itemsDownloaded = 0;
-            bool downloadResult = false;
+            bool downloadResult = true;
             int downloadItemCount = downloadItems.Count;
 
 
@@ -661,15 +665,12 @@ namespace uDPI.Device
                             if (!downloadRequired)
                             {
 
-                                itemsDownloaded++;
                                 if (itemsDownloaded >= downloadItemCount)
                                 {
                                     if (!asyncOperation.IsCompleted)
                                     {
                                         asyncOperation.Complete(downloadResult);
                                     }
-                                    downloadResult = false;
-                                    errorCallback("Read frature failed");
                                 }
                             }
                             else
@@ -683,6 +684,7 @@ namespace uDPI.Device
                                         if (reads == null)
                                         {
                                             _Log.Error(@"ServerDevice::ProcessDownload:Read Failed. Return response is null or invalid", LogType.Application);
+                                            downloadResult = false;
                                             return;
                                         }
 
@@ -692,9 +694,9 @@ namespace uDPI.Device
                                         {
                                             StringBuilder errorMessage = new StringBuilder("Read Offline failed for the below Items.");
 
-                                            foreach (var readSpecifier in itemsToRead)
+                                            foreach (var readResult in reads.FindAll(R => R.IsStatusBad()))
                                             {
-                                                VariableDefinition variableDef = _FDADeviceConfiguration?.GetVariableDefinition(readSpecifier.Name);
+                                                VariableDefinition variableDef = _FDADeviceConfiguration?.GetVariableDefinition(readResult.Name);
                                                 errorMessage.AppendLine(_ResourceProvider?.GetString(variableDef.Label));
                                             }
 
@@ -704,7 +706,6 @@ namespace uDPI.Device
                                         }
                                         else
                                         {
-                                            downloadResult = true;
                                             DpiList<WriteSpecifier> itemsToWrite = new DpiList<WriteSpecifier>();
                                             //update the local data source cache
                                             foreach (var readResult in reads)
@@ -724,6 +725,7 @@ namespace uDPI.Device
 
                                                 if (writes == null)
                                                 {
+                                                    downloadResult = false;
                                                     return;
                                                 }
 
@@ -732,9 +734,9 @@ namespace uDPI.Device
                                                 {
                                                     StringBuilder errorMessage = new StringBuilder();
                                                     errorMessage.AppendLine("Write Item Failed for the below Items.");
-                                                    foreach (var writeSpecifier in itemsToWrite)
+                                                    foreach (var writeResult in writes.FindAll(W => W.IsStatusBad()))
                                                     {
-                                                        VariableDefinition variableDef = _FDADeviceConfiguration.GetVariableDefinition(writeSpecifier.Name);
+                                                        VariableDefinition variableDef = _FDADeviceConfiguration.GetVariableDefinition(writeResult.Name);
                                                         if (variableDef == null)
                                                             continue;
                                                         errorMessage.AppendLine(_ResourceProvider.GetString(variableDef?.Label));
@@ -755,11 +757,15 @@ namespace uDPI.Device
                                                 }
                                             }, null);
                                             ar.AsyncWaitHandle.WaitOne();
-                                            itemsDownloaded++;
                                         }
                                     }, null);
                                 iar.AsyncWaitHandle.WaitOne();
                             }
+                            itemsDownloaded++;
+                        }
+                        if (!asyncOperation.IsCompleted)
+                        {
+                            asyncOperation.Complete(downloadResult);
                         }
                     }
                     catch (DpiAsyncOperationCancelledException dce)
@@ -776,7 +782,8 @@ namespace uDPI.Device
         {
             if (_FormatterManager != null)
             {
-                _FormatterResetEvent = new AutoResetEvent(false);
+                _FormatterResetEvent = _FormatterResetEvent ?? new AutoResetEvent(false);
+                _FormatterManager.FormattersReadComplete -= OnFormattersReadComplete;
                 _FormatterManager.FormattersReadComplete += OnFormattersReadComplete;
                 _FormatterManager.SubscribeAll(OperationMode.Online);
                 _FormatterResetEvent.WaitOne();
@@ -787,7 +794,8 @@ namespace uDPI.Device
         {
             if (_FeatureManager != null)
             {
-                _FeatureResetEvent = new AutoResetEvent(false);
+                _FeatureResetEvent = _FeatureResetEvent ?? new AutoResetEvent(false);
+                _FeatureManager.FeaturesReadComplete -= OnFeaturesReadComplete;
                 _FeatureManager.FeaturesReadComplete += OnFeaturesReadComplete;
                 _FeatureManager.SubscribeAll(OperationMode.Online);
                 _FeatureResetEvent.WaitOne();
