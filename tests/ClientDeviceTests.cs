@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using Frame;
@@ -7,6 +8,7 @@ using uDPI.Data;
 using uDPI.DataTypes;
 using uDPI.DataTypes.DataValues;
 using uDPI.Device;
+using uDPI.UI.Validators;
 using Xunit;
 using DataType = uDPI.DataTypes.DataType;
 using ProgressInfo = uDTM.Common.DataContracts.ProgressInfo;
@@ -64,6 +66,42 @@ namespace DeviceSD3.Tests
         private static ReadResult Read(string name, DataValue value)
         {
             return new ReadResult() { Name = name, Value = value, StatusCode = StatusCode.Good };
+        }
+
+        /// <summary>
+        /// A client device whose configuration holds the Limit validator, with a range for each
+        /// SD-3 display precision.
+        /// </summary>
+        private static IClientDevice Ranged(FrameUi frame)
+        {
+            IClientDevice device = Create(false, frame);
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "<configuration><configurationElementTypeSection>"
+                + "<add name='DynamicRangeValidator' type='uDPI.Common.DynamicRangeValidatorDefinition, uDPI'/>"
+                + "<add name='DynamicRange' type='uDPI.Common.DynamicRangeDefinition, uDPI'/><add name='Range' type='uDPI.Common.RangeDefinition, uDPI'/></configurationElementTypeSection>"
+                + "<validatorSection><DynamicRangeValidator name='Limit' type='uDPI.UI.Validators.DynamicRangeValidator, uDPI' dependsOn='ByPrecision'/></validatorSection>"
+                + "<dynamicRangeSection><DynamicRange name='ByPrecision' variableName='DisplayPrecision'>"
+                + "<Range name='1' minValue='0' maxValue='100'/><Range name='2' minValue='0' maxValue='10'/></DynamicRange></dynamicRangeSection></configuration>");
+            Step(device, "InitializeFDAConfiguration", file);
+            Step(device, "InitializeValidators");
+            File.Delete(file);
+            return device;
+        }
+
+        [Theory]
+        [InlineData(1UL, "50", true)]
+        [InlineData(1UL, "150", false)]
+        [InlineData(2UL, "50", false)]
+        [InlineData(3UL, "5", false)]
+        public void ADynamicRangeIsTheOneItsVariableNames(ulong precision, string value, bool valid)
+        {
+            using (IClientDevice device = Ranged(new FrameUi()))
+            {
+                IValidator validator = device.GetValidator("Limit");
+                Assert.Equal("DisplayPrecision", validator.GetValidatorItems().Single().Name);
+                validator.UpdateValues(new DpiList<ReadResult>() { Read("DisplayPrecision", new DataValue(DataType.UnsignedInt, precision)) });
+                Assert.Equal(valid, validator.IsValid(value));
+            }
         }
 
         [Theory]

@@ -294,7 +294,7 @@ namespace uDPI.UI.Validators
             {
                 _Log.Error(string.Format("DynamicRangeValidator::isValid: Failed to validate.Range Definition is Null for Condition Name {0} and Variable Name {1}", conditionName, variableName), LogType.Application);
 
-                return !valid;
+                return valid;
             }
 
             // Example: the controlling variable reads 2, so the range named "2" is chosen. If that
@@ -307,7 +307,7 @@ namespace uDPI.UI.Validators
             {
                 _Log.Error(string.Format("DynamicRangeValidator::isValid: Failed to validate.Failed to typecast as range definition for Condition Name {0} and Variable Name {1}", conditionName, variableName), LogType.Application);
 
-                return !valid;
+                return valid;
             }
 
             float floatValue = 0;
