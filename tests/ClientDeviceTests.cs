@@ -104,6 +104,23 @@ namespace DeviceSD3.Tests
             }
         }
 
+        [Fact]
+        public void DisposedValidatorsReadNoMore()
+        {
+            GatedDataSet dataSet = new GatedDataSet();
+            dataSet.Gate.Set();
+            using (RunningDtm dtm = new RunningDtm(dataSet, false))
+            using (IClientDevice device = Ranged(new FrameUi() { ServerDevice = dtm.Device }))
+            {
+                device.GetType().GetMethod("Start", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(device, null);
+                Assert.NotEmpty(device.ValidatorManager.Subscribe(new List<string>() { "Limit" }, OperationMode.Offline));
+                Assert.True(dataSet.Reading.WaitOne(20000));
+                device.ValidatorManager.Dispose();
+                dataSet.Reading.Reset();
+                Assert.False(dataSet.Reading.WaitOne(7000));
+            }
+        }
+
         [Theory]
         [InlineData(true)]
         [InlineData(false)]

@@ -350,10 +350,16 @@ namespace uDPI.UI.Validators
         /// <param name="disposable">true/false</param>
         protected virtual void Dispose(bool disposable)
         {
-            // After disposal, GetValidator and the event handler return early on the null
-            // dictionary, and Initialize fails on the null device.
+            // Every live subscription is unsubscribed first. After disposal, GetValidator and the
+            // event handler return early on the null dictionary, and Initialize fails on the null
+            // device.
             if (disposable)
             {
+                foreach (string subscriptionId in new List<string>(_SubscriptionMap.Keys))
+                {
+                    Unsubscribe(subscriptionId);
+                }
+
                 if(_ValidatorDictionary != null)
                 {
                     _ValidatorDictionary.Clear();
