@@ -102,7 +102,7 @@ namespace uDPI.UI.Validators
             string decimalFormatValue = formatOfFloat[1];
             decimalFormatValue = decimalFormatValue.TrimEnd('f','F');
 
-            string regexOfFloatExp = "^[-+]?[0-9]{0," + integerFormatValue + "}(\\\\.[0-9]{0," + decimalFormatValue + "}?)|(\\\\.)?$";
+            string regexOfFloatExp = "^[-+]?[0-9]{0," + integerFormatValue + "}(\\.[0-9]{0," + decimalFormatValue + "})?$";
 
 			Regex regexOfFloat = new Regex(regexOfFloatExp);
 			bValid = regexOfFloat.IsMatch(value.ToString());
