@@ -100,9 +100,8 @@ namespace uDPI.UI.Validators
 
                 case "ascii":
                     {
-                        // Uses the same pattern as packedascii, so both formats accept exactly the
-                        // same text.
-                        Regex regexAscii = new Regex(@"^[a-zA-Z0-9_\s\.\W+]*$");
+                        // Allows the ASCII characters, codes 0 to 127, and nothing else.
+                        Regex regexAscii = new Regex(@"^[\x00-\x7F]*$");
                         valid = regexAscii.IsMatch(strValue);
                         break;
                     }
