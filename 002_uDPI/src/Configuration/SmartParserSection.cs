@@ -178,7 +178,8 @@ namespace uDPI.Configuration
                     }
                     else if (setMethodInfo.PropertyType.Equals(typeof(bool)))
                     {
-                        bool value = Convert.ToBoolean(configXmlReader.Value);
+                        bool value = false;
+                        Boolean.TryParse(configXmlReader.Value, out value);
                         setMethodInfo.SetValue(configurationElement, value, null);
                     }
                     else if (setMethodInfo.PropertyType.Equals(typeof(float)))
