@@ -31,7 +31,7 @@ namespace uDPI.Data
                     getCommand.Dispose();
                     getCommand = null;
                 }
-                this.Items.Clear();
+                this.Clear();
             }
         }
     }

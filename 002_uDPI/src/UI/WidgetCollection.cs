@@ -49,7 +49,7 @@ namespace uDPI.UI
                 }
                 // Items are removed only after the loop, since changing the list during
                 // enumeration would throw.
-                this.Items.Clear();
+                this.Clear();
             }
         }
     }
