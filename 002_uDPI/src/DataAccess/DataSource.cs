@@ -29,6 +29,7 @@ namespace uDPI.DataAccess
         protected string _ConfigFilePath;
         protected System.Timers.Timer _CacheExpiryTimer = null;
         protected DpiList<CacheParameter> _CachedParametersMap = null;
+        protected object _CachedParametersLock = new object();
         protected DeviceConfigurationChangeEventDelegate _OnDeviceConfigurtionChanged;
         public event DeviceConfigurationChangeEventDelegate DeviceConfigurtionChanged
         {
@@ -71,6 +72,7 @@ namespace uDPI.DataAccess
         public bool UnInitialize()
         {
             _Isstopped = true;
+            _CacheExpiryTimer?.Dispose();
             return true;
         }
         #endregion
@@ -277,11 +279,17 @@ namespace uDPI.DataAccess
         }
         protected void OnTimerElapsed(object sender, ElapsedEventArgs e)
         {
-            if (_CachedParametersMap == null)
+            DpiList<CacheParameter> cachedParameters = _CachedParametersMap;
+            if (cachedParameters == null)
             {
                 return;
             }
-            foreach (CacheParameter parameter in _CachedParametersMap.ToList())
+            List<CacheParameter> parameters;
+            lock (_CachedParametersLock)
+            {
+                parameters = cachedParameters.ToList();
+            }
+            foreach (CacheParameter parameter in parameters)
             {
                 if (parameter == null)
                 {
@@ -435,7 +443,10 @@ namespace uDPI.DataAccess
             if (parameter == null)
             {
                 parameter = new CacheParameter(name, value);
-                _CachedParametersMap.Add(parameter);
+                lock (_CachedParametersLock)
+                {
+                    _CachedParametersMap.Add(parameter);
+                }
                 return true;
             }
             parameter.SetValue(value);
@@ -448,7 +459,10 @@ namespace uDPI.DataAccess
                 _Logger.Error("DataSource::ClearCache:Failed to clear the cached parameter" + ", CachedParameters is not initiated", LogType.Application);
                 return;
             }
-            _CachedParametersMap.ForEach(C => C.Expire());
+            lock (_CachedParametersLock)
+            {
+                _CachedParametersMap.ForEach(C => C.Expire());
+            }
         }
         public void ClearCache(List<string> parameters)
         {
@@ -463,7 +477,11 @@ namespace uDPI.DataAccess
                 {
                     continue;
                 }
-                CacheParameter cacheParameter = _CachedParametersMap.Where(C => C.Name == parameter).FirstOrDefault();
+                CacheParameter cacheParameter;
+                lock (_CachedParametersLock)
+                {
+                    cacheParameter = _CachedParametersMap.Where(C => C.Name == parameter).FirstOrDefault();
+                }
                 if (cacheParameter == null)
                 {
                     continue;
