@@ -17,7 +17,7 @@ namespace uDPI.Device
     {
         public static IClientDevice CreateDevice(uint cultureCode, string deviceTypeName, AssemblyPackageInformation packageInfo, IFrameUi frameUi)
         {
-            string basedir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+            string basedir = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
             if(basedir.Contains("file:\\"))
             {
                 basedir = basedir.Replace("file:\\", "");
@@ -91,7 +91,7 @@ namespace uDPI.Device
 
         public static IServerDevice CreateDevice(uint cultureCode, string deviceTypeName, AssemblyPackageInformation packageInfo, ICommunicationChannel communicationChannel)
         {
-            string basedir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+            string basedir = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
             if (basedir.Contains("file:\\"))
             {
                 basedir = basedir.Replace("file:\\", "");
@@ -183,7 +183,7 @@ namespace uDPI.Device
         }
         public static DeviceModel CreateDeviceModel(uint cultureCode, string deviceTypeName, AssemblyPackageInformation packageInfo, ICommunicationChannel communicationChannel, IFrameUi frameUi)
         {
-            string basedir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+            string basedir = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
             if (basedir.Contains("file:\\"))
             {
                 basedir = basedir.Replace("file:\\", "");
