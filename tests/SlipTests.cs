@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Frame;
 using uDPI.Common;
 using uDPI.DataTypes;
@@ -54,10 +55,21 @@ namespace DeviceSD3.Tests
         [InlineData("5.0", true)]
         [InlineData("5.5", true)]
         [InlineData("5.55", false)]
-        public void AFloatFormatTakesWholeNumbers(string value, bool valid)
+        [InlineData("12,5", true, "de-DE")]
+        [InlineData("12,55", false, "de-DE")]
+        public void AFloatFormatTakesWholeNumbers(string value, bool valid, string culture = "en-US")
         {
-            FloatFormatValidator validator = new FloatFormatValidator(new FormatValidatorDefinition() { Format = "3.1f" }, null, RunningDtm.Log);
-            Assert.Equal(valid, validator.IsValid(value));
+            CultureInfo current = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo(culture);
+            try
+            {
+                FloatFormatValidator validator = new FloatFormatValidator(new FormatValidatorDefinition() { Format = "3.1f" }, null, RunningDtm.Log);
+                Assert.Equal(valid, validator.IsValid(value));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = current;
+            }
         }
 
         [Fact]

@@ -6,6 +6,7 @@
  * limit.
  */
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 
@@ -61,8 +62,7 @@ namespace uDPI.UI.Validators
                 return bValid;
             }
 
-            // The trimmed text is used for parsing, but the regular expression below tests the
-            // untrimmed value.
+            // The trimmed text is used for parsing and for the regular expression below.
             string strValue = value.ToString().Trim();
             float floatValue = 0;
             if (!Single.TryParse(strValue, out floatValue))
@@ -85,9 +85,9 @@ namespace uDPI.UI.Validators
             }
 
             // The characters counted come from the parsed float rendered back to text, not from
-            // what was typed. With '.' as the decimal separator, "0012.50" is therefore measured
-            // as "12.5".
-            string formatValue = floatValue.ToString();
+            // what was typed, with '.' as the decimal separator and no exponent whatever the
+            // culture. "0012.50" is therefore measured as "12.5".
+            string formatValue = floatValue.ToString("0.#########", CultureInfo.InvariantCulture);
             // Whole numbers render without a dot, so ".0" is appended to give the split below
             // a decimal part.
             if (!formatValue.Contains('.'))
@@ -102,10 +102,10 @@ namespace uDPI.UI.Validators
             string decimalFormatValue = formatOfFloat[1];
             decimalFormatValue = decimalFormatValue.TrimEnd('f','F');
 
-            string regexOfFloatExp = "^[-+]?[0-9]{0," + integerFormatValue + "}(\\.[0-9]{0," + decimalFormatValue + "})?$";
+            string regexOfFloatExp = "^[-+]?[0-9]{0," + integerFormatValue + "}(" + Regex.Escape(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator) + "[0-9]{0," + decimalFormatValue + "})?$";
 
 			Regex regexOfFloat = new Regex(regexOfFloatExp);
-			bValid = regexOfFloat.IsMatch(value.ToString());
+			bValid = regexOfFloat.IsMatch(strValue);
             if (!bValid)
             {
                 _Log.Debug(string.Format("FloatFormatValidator::isValid: Validation Failed.Value {0} is not matching with Float Expression", strValue), LogType.Application);
