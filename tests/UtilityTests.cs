@@ -55,6 +55,9 @@ namespace DeviceSD3.Tests
             ReadResult read = ObjectCopier.Clone(new ReadResult { Name = "PV", Value = "7", StatusCode = StatusCode.Uncertain });
             Assert.Equal("7", read.Value);
             Assert.Equal(StatusCode.Uncertain, read.StatusCode);
+            NamedProperties properties = Serializer<NamedProperties>.Deserialize(
+                Serializer<NamedProperties>.Serialize(NamedProperties.Split("PORT=COM1;ADDRESS=3;")));
+            Assert.Equal("PORT=COM1;ADDRESS=3;", properties.ToString());
         }
 
         [Theory]
