@@ -63,6 +63,8 @@ namespace DeviceSD3.Tests
         [Theory]
         [InlineData("Float", "1.5", "1.50", 0)]
         [InlineData("Double", "2", "3", 1)]
+        [InlineData("Float", "3", "2.5", -1)]
+        [InlineData("Double", "3", "2", -1)]
         [InlineData("UInt16", "007", "7", 0)]
         [InlineData("Bool", "1", "True", 0)]
         public void ValueComparerComparesByDataType(string dataType, string left, string right, int expected)

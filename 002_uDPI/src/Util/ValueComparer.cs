@@ -114,7 +114,7 @@ namespace uDPI.Util
                             LogType.Application);
                         return 1;
                     }
-                    return Math.Abs(key - selected) < float.Epsilon ? 0 : 1;
+                    return Math.Abs(key - selected) < float.Epsilon ? 0 : (key > selected ? -1 : 1);
                 }
                 else if (_DataType == "Double")
                 {
@@ -125,7 +125,7 @@ namespace uDPI.Util
                             LogType.Application);
                         return 1;
                     }
-                    return Math.Abs(key - selected) < double.Epsilon ? 0 : 1;
+                    return Math.Abs(key - selected) < double.Epsilon ? 0 : (key > selected ? -1 : 1);
                 }
                 else
                 {
