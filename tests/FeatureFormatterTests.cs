@@ -66,6 +66,8 @@ namespace DeviceSD3.Tests
         [InlineData("Float", 0.5f, "0.00", "0.50")]
         [InlineData("Int", 250UL, "0 ms", "250 ms")]
         [InlineData("Hexa", 58497UL, null, "0xE481")]
+        [InlineData("Hexa", "58497", null, "0xE481")]
+        [InlineData("Hexa", 58497.0, null, "0xE481")]
         [InlineData("String", "SD-3", null, "SD-3")]
         [InlineData("DynamicPrecision", 12.3456f, "DisplayPrecision", "12.35")]
         [InlineData("NoSuchFormatter", 7, null, "7")]

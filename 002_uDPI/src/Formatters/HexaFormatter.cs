@@ -48,6 +48,17 @@ namespace uDPI.Formatters
                 _Log.Error("HexaFormatter::Format: Failed to format.value is Null", LogType.Application);
                 return returnValue;
             }
+            // The X specifier works on integer types alone, so a numeric string or a floating
+            // value is turned into a whole number first.
+            long number;
+            if ((value is float) || (value is double) || (value is decimal))
+            {
+                value = Convert.ToInt64(value);
+            }
+            else if ((value is string) && Int64.TryParse((string)value, out number))
+            {
+                value = number;
+            }
             returnValue = String.Format("0x{0:X}", value);
             return returnValue;
         }
