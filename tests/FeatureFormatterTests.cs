@@ -1,8 +1,10 @@
 using System;
+using System.Globalization;
 using Frame;
 using uDPI.Common;
 using uDPI.DataTypes;
 using uDPI.DataTypes.DataValues;
+using uDPI.Formatters;
 using Xunit;
 using DataType = uDPI.DataTypes.DataType;
 
@@ -77,6 +79,21 @@ namespace DeviceSD3.Tests
             {
                 Upload(dtm);
                 Assert.Equal(text, dtm.Device.GetFormattedText(formatter, value, format));
+            }
+        }
+
+        [Fact]
+        public void FloatTextKeepsItsFormatUnderACommaCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                Assert.Equal("12,35", new FloatFormatter(null, null, null).Format(12.345678901, "0.00"));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using uDPI.DataTypes;
 using uDPI.Device;
@@ -72,7 +73,7 @@ namespace uDPI.Formatters
                 return returnValue;
             }
 
-            String[] splitvalue = result.ToString().Split('.');
+            String[] splitvalue = result.ToString(CultureInfo.InvariantCulture).Split('.');
             count = int.Parse(splitvalue[0].Count().ToString());
 
             if (result.ToString().ToLower().Contains("e")) //checking number is in exponent value or not
