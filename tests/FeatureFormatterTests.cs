@@ -98,6 +98,18 @@ namespace DeviceSD3.Tests
         }
 
         [Fact]
+        public void FormatterManagerWithoutDeviceOrLoggerCompletesAnEmptyReadOnce()
+        {
+            FormatterManager manager = new FormatterManager(null, null);
+            int completed = 0;
+            manager.FormattersReadComplete += () => completed++;
+            manager.Initialize();
+            manager.SubscribeAll(OperationMode.Online);
+            Assert.Equal(1, completed);
+            Assert.Equal("7", manager.GetFormattedText("Hexa", 7, null));
+        }
+
+        [Fact]
         public void StringsComeFromTheEnglishTable()
         {
             using (RunningDtm dtm = new RunningDtm(online: false))

@@ -46,14 +46,14 @@ namespace uDPI.Formatters
             String returnValue = String.Empty;
             if (value == null)
             {
-                _Log.Error("DateFormatter::Format: Failed to format.value is Null", LogType.Application);
+                _Log?.Error("DateFormatter::Format: Failed to format.value is Null", LogType.Application);
                 return returnValue;
             }
 
             returnValue = value.ToString();
             if (String.IsNullOrEmpty(formatString))
             {
-                _Log.Debug("DateFormatter::Format: Failed to format. FormatString is Empty, Returning a String without Formatting", LogType.Application);
+                _Log?.Debug("DateFormatter::Format: Failed to format. FormatString is Empty, Returning a String without Formatting", LogType.Application);
                 return returnValue;
             }
 
@@ -66,7 +66,7 @@ namespace uDPI.Formatters
             }
             else
             {
-                _Log.Error(String.Format("DateFormatter::Format: Failed to format. Value {0} is not able to convert to DateTime type", returnValue), LogType.Application);
+                _Log?.Error(String.Format("DateFormatter::Format: Failed to format. Value {0} is not able to convert to DateTime type", returnValue), LogType.Application);
                 return returnValue;
             }
 

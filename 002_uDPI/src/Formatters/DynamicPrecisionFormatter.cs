@@ -33,7 +33,7 @@ namespace uDPI.Formatters
         {
             if (_Device == null || _Device.FDADeviceConfiguration == null)
             {
-                _Log.Error("DynamicPrecisionFormatter::GetFormatterItems: Failed to initialize Precsion Formatter. Device or FDA Configuration object is Null", LogType.Application);
+                _Log?.Error("DynamicPrecisionFormatter::GetFormatterItems: Failed to initialize Precsion Formatter. Device or FDA Configuration object is Null", LogType.Application);
                 return null;
             }
 
@@ -44,20 +44,20 @@ namespace uDPI.Formatters
             Section variableSection = _Device.FDADeviceConfiguration.GetSection(_VariableSection);
             if (variableSection == null)
             {
-                _Log.Error("DynamicPrecisionFormatter :: GetFormatterItems : Variable Section is null", LogType.Application);
+                _Log?.Error("DynamicPrecisionFormatter :: GetFormatterItems : Variable Section is null", LogType.Application);
                 return readSpecifierList;
             }
             IConfigurationElement variableDefinition = variableSection.Children.Where(V =>
                                             V is VariableDefinition && (V as VariableDefinition).Formatter.Equals(_Definition.Name)).FirstOrDefault();
             if (variableDefinition == null)
             {
-                _Log.Error(String.Format("DynamicPrecisionFormatter::GetFormatterItems:Unable to get the variable definition for the formatter Item {0} ", _Definition.Name), LogType.Application);
+                _Log?.Error(String.Format("DynamicPrecisionFormatter::GetFormatterItems:Unable to get the variable definition for the formatter Item {0} ", _Definition.Name), LogType.Application);
                 return readSpecifierList;
             }
             VariableDefinition varDef = variableDefinition as VariableDefinition;
             if (varDef == null)
             {
-                _Log.Error("DynamicPrecisionFormatter::GetFormatterItems:Failed to initialize the formatter, ConfigurationElement is not a VariableDefintion", LogType.Application);
+                _Log?.Error("DynamicPrecisionFormatter::GetFormatterItems:Failed to initialize the formatter, ConfigurationElement is not a VariableDefintion", LogType.Application);
                 return readSpecifierList;
             }
             String precisionVariableName = varDef.DynamicPrecision;
@@ -79,14 +79,14 @@ namespace uDPI.Formatters
         {
             if (readResults == null)
             {
-                _Log.Error("DynamicPrecisionFormatter::UpdateValues:Failed to update the values, invalid input arguments", LogType.Application);
+                _Log?.Error("DynamicPrecisionFormatter::UpdateValues:Failed to update the values, invalid input arguments", LogType.Application);
                 //nothing to do                
                 return;
             }
 
             if (_PrecisionVariableName == null)
             {
-                _Log.Error("DynamicPrecisionFormatter::DynamicPrecisionFormatter:Failed to update the values, PrecisionVariable is Null", LogType.Application);
+                _Log?.Error("DynamicPrecisionFormatter::DynamicPrecisionFormatter:Failed to update the values, PrecisionVariable is Null", LogType.Application);
                 //Cant do anything
                 return;
             }
@@ -94,7 +94,7 @@ namespace uDPI.Formatters
             ReadResult result = readResults.Find(R=> R.Name.Equals(_PrecisionVariableName));
             if (result == null)
             {
-                _Log.Error(String.Format("DynamicPrecisionFormatter::UpdateValues:Read Result doesn't contain a variable {0}", _PrecisionVariableName), LogType.Application);
+                _Log?.Error(String.Format("DynamicPrecisionFormatter::UpdateValues:Read Result doesn't contain a variable {0}", _PrecisionVariableName), LogType.Application);
                 return;
             }
 
@@ -102,7 +102,7 @@ namespace uDPI.Formatters
             Boolean success = Int32.TryParse(result.GetValue().ToString(), out precisionValue);
             if (!success)
             {
-                _Log.Error("DynamicPrecisionFormatter::UpdateValues: Precision Value is not able to convert to integer type", LogType.Application);
+                _Log?.Error("DynamicPrecisionFormatter::UpdateValues: Precision Value is not able to convert to integer type", LogType.Application);
                 return;
             }
 
@@ -127,7 +127,7 @@ namespace uDPI.Formatters
             String returnValue = String.Empty;
             if (value == null)
             {
-                _Log.Error(String.Format("DynamicPrecisionFormatter::Format:Failed to format dynamic precision variable. PrecisionVariable {0} value is Null"
+                _Log?.Error(String.Format("DynamicPrecisionFormatter::Format:Failed to format dynamic precision variable. PrecisionVariable {0} value is Null"
                     ,precisionVariable), LogType.Application);
                 return returnValue;
             }
@@ -135,14 +135,14 @@ namespace uDPI.Formatters
             returnValue = value.ToString();
             if (String.IsNullOrEmpty(precisionVariable))
             {
-                _Log.Debug(String.Format("DynamicPrecisionFormatter::Format: Failed to format dynamic precision variable. PrecisionVariable {0} is Null or Empty"
+                _Log?.Debug(String.Format("DynamicPrecisionFormatter::Format: Failed to format dynamic precision variable. PrecisionVariable {0} is Null or Empty"
                     , precisionVariable), LogType.Application);
                 return returnValue;
             }
 
             if (_Device == null)
             {
-                _Log.Error(String.Format("DynamicPrecisionFormatter::Format: Failed to format dynamic precision variable. Device object for variable {0} is Null"
+                _Log?.Error(String.Format("DynamicPrecisionFormatter::Format: Failed to format dynamic precision variable. Device object for variable {0} is Null"
                     , precisionVariable), LogType.Application);
                 return returnValue;
             }
@@ -151,14 +151,14 @@ namespace uDPI.Formatters
             {
                 if (_PrecisionVariable == null || _PrecisionVariable.Value == null)
                 {
-                    _Log.Error("DynamicPrecisionFormatter::Format: Failed to format. Unable to get the precisionVariable and value", LogType.Application);
+                    _Log?.Error("DynamicPrecisionFormatter::Format: Failed to format. Unable to get the precisionVariable and value", LogType.Application);
                     return returnValue;
                 }
 
                 bool success = Int32.TryParse(_PrecisionVariable.Value.ToString(), out _PrecisionVariableValue);
                 if (!success)
                 {
-                    _Log.Error(String.Format("DynamicPrecisionFormatter::Format: Failed to format. Value {0} is not able to convert to integer type"
+                    _Log?.Error(String.Format("DynamicPrecisionFormatter::Format: Failed to format. Value {0} is not able to convert to integer type"
                         , _PrecisionVariable.Value.ToString()), LogType.Application);
                     return returnValue;
                 }
@@ -167,14 +167,14 @@ namespace uDPI.Formatters
             string formatString = GetPrecision(_PrecisionVariableValue);
             if (String.IsNullOrEmpty(formatString))
             {
-                _Log.Error(String.Format("DynamicPrecisionFormatter::Format: Failed to to format dynamic precision variable. Format string for variable is Null or Empty"), LogType.Application);
+                _Log?.Error(String.Format("DynamicPrecisionFormatter::Format: Failed to to format dynamic precision variable. Format string for variable is Null or Empty"), LogType.Application);
                 return returnValue;
             }
 
             returnValue = DPIUtility.FormatFloat(value, formatString, _Log);
             if (String.IsNullOrEmpty(returnValue))
             {
-                _Log.Error(String.Format("DynamicPrecisionFormatter::Format: Failed to to format dynamic precision variable. Unable to format dynamic precision value for variable {0}"
+                _Log?.Error(String.Format("DynamicPrecisionFormatter::Format: Failed to to format dynamic precision variable. Unable to format dynamic precision value for variable {0}"
                     , _PrecisionVariableName), LogType.Application);
                 return returnValue;
             }
@@ -186,7 +186,7 @@ namespace uDPI.Formatters
         {
             if (precisionValue == -1)
             {
-                _Log.Error("DynamicPrecisionFormatter::GetPrecision: Dynamic Precision value is not valid", LogType.Application);
+                _Log?.Error("DynamicPrecisionFormatter::GetPrecision: Dynamic Precision value is not valid", LogType.Application);
                 return String.Empty;
             }
 

@@ -50,25 +50,25 @@ namespace uDPI.Formatters
             Double result = 0;
             if (value == null || String.IsNullOrEmpty(value.ToString()))
             {
-                _Log.Error("FloatFormatter::Format: Failed to format.value is Null", LogType.Application);
+                _Log?.Error("FloatFormatter::Format: Failed to format.value is Null", LogType.Application);
                 return returnValue;
             }            
 
             returnValue = Convert.ToDouble(value).ToString("R");
             if (string.IsNullOrEmpty(returnValue))
             {
-                _Log.Debug("FloatFormatter::Format: Failed to format. Formatted Value is empty, Returning a String without Formatting", LogType.Application);
+                _Log?.Debug("FloatFormatter::Format: Failed to format. Formatted Value is empty, Returning a String without Formatting", LogType.Application);
                 return returnValue;
             }
             if (String.IsNullOrEmpty(formatString))
             {
-                _Log.Debug("FloatFormatter::Format: Failed to format. FormatString is Empty, Returning a String without Formatting", LogType.Application);
+                _Log?.Debug("FloatFormatter::Format: Failed to format. FormatString is Empty, Returning a String without Formatting", LogType.Application);
                 return returnValue;
             }
 
             if (!Double.TryParse(returnValue, out result))
             {
-                _Log.Error(String.Format("FloatFormatter::Format: Failed to format. Value {0} is not able to convert to double type"
+                _Log?.Error(String.Format("FloatFormatter::Format: Failed to format. Value {0} is not able to convert to double type"
                     , returnValue), LogType.Application);                
                 return returnValue;
             }
@@ -105,28 +105,28 @@ namespace uDPI.Formatters
             String returnValue = value.ToString();
             if (String.IsNullOrEmpty(formatString))
             {
-                _Log.Error("FloatFormatter::Format: Failed to format. FormatString is Empty, Returning a String without Formatting", LogType.Application);
+                _Log?.Error("FloatFormatter::Format: Failed to format. FormatString is Empty, Returning a String without Formatting", LogType.Application);
                 return returnValue;
             }
             
             int precision = GetPrecision(formatString);
             if (precision == -1)
             {
-                _Log.Error("FloatFormatter::Format: Failed to get Precision. Precision value is not valid", LogType.Application);
+                _Log?.Error("FloatFormatter::Format: Failed to get Precision. Precision value is not valid", LogType.Application);
                 return returnValue;
             }
 
             double truncatedValue = Truncate(value, precision);
             if (truncatedValue < 0)
             {
-                _Log.Error("FloatFormatter::Format: Failed to truncate value and precision. Truncated Value is not valid", LogType.Application);
+                _Log?.Error("FloatFormatter::Format: Failed to truncate value and precision. Truncated Value is not valid", LogType.Application);
                 return returnValue;
             }
 
             returnValue = String.Format("{0:" + formatString + "}", truncatedValue);
             if (String.IsNullOrEmpty(returnValue))
             {
-                _Log.Error("FloatFormatter::Format: Failed to format.Returning a String without Formatting", LogType.Application);
+                _Log?.Error("FloatFormatter::Format: Failed to format.Returning a String without Formatting", LogType.Application);
                 return returnValue;
             }
 
@@ -138,13 +138,13 @@ namespace uDPI.Formatters
             int precision = 0;
             if (String.IsNullOrEmpty(formatString))
             {
-                _Log.Debug(String.Format("FloatFormatter::GetPrecision: Failed to get Precision for {0}, Format String is null or Empty", formatString), LogType.Application);
+                _Log?.Debug(String.Format("FloatFormatter::GetPrecision: Failed to get Precision for {0}, Format String is null or Empty", formatString), LogType.Application);
                 return precision;
             }
 
             if (!formatString.Contains('.'))
             {
-                _Log.Error(String.Format("FloatFormatter::GetPrecision: Failed to get Precision for {0}, Returning Zero", formatString), LogType.Application);
+                _Log?.Error(String.Format("FloatFormatter::GetPrecision: Failed to get Precision for {0}, Returning Zero", formatString), LogType.Application);
                 return precision;
             }
 
@@ -160,7 +160,7 @@ namespace uDPI.Formatters
         {
             if (value < 0 || precision == -1)
             {
-                _Log.Error("FloatFormatter::Format: Failed to truncate value and precision. truncated Value and precision is not valid", LogType.Application);
+                _Log?.Error("FloatFormatter::Format: Failed to truncate value and precision. truncated Value and precision is not valid", LogType.Application);
                 return 0;    
             }
 

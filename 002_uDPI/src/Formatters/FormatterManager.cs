@@ -119,7 +119,7 @@ namespace uDPI.Formatters
             // the device and its FDADeviceConfiguration are present.
             if (this._Device == null || this._Device.FDADeviceConfiguration == null)
             {
-                this._Log.Error("FormatterManager :: InitializeFormatters : Failed to initialize Formatter, FDADeviceConfiguration pointer is null", LogType.Application);
+                this._Log?.Error("FormatterManager :: InitializeFormatters : Failed to initialize Formatter, FDADeviceConfiguration pointer is null", LogType.Application);
                 return initialized;
             }
 
@@ -129,7 +129,7 @@ namespace uDPI.Formatters
             // error and returns null.
             if (formatterConfiguration == null)
             {
-                this._Log.Error("FormatterManager :: InitializeFormatters : Failed to initialize Formatter, error getting formatter or not defined", LogType.Application);
+                this._Log?.Error("FormatterManager :: InitializeFormatters : Failed to initialize Formatter, error getting formatter or not defined", LogType.Application);
                 return initialized;
             }
 
@@ -141,7 +141,7 @@ namespace uDPI.Formatters
                 {
                     // A null child is logged at Info level and skipped, and it does not affect the
                     // overall result.
-                    this._Log.Info("FormatterManager :: InitializeFormatters : Failed to initialize a formatter, formatter Definition in null", LogType.Application);
+                    this._Log?.Info("FormatterManager :: InitializeFormatters : Failed to initialize a formatter, formatter Definition in null", LogType.Application);
                     continue;
                 }
 
@@ -180,7 +180,7 @@ namespace uDPI.Formatters
             {
                 // The log message reads definition.Name, so the caller must pass a non-null
                 // definition; Initialize filters out null children before it calls this method.
-                this._Log.Error(string.Format("FormatterManager :: InitializeFormatters : Failed to initialize a formatter {0}, TypeLoader is null", definition.Name), LogType.Application);
+                this._Log?.Error(string.Format("FormatterManager :: InitializeFormatters : Failed to initialize a formatter {0}, TypeLoader is null", definition.Name), LogType.Application);
                 return created;
             }
 
@@ -190,7 +190,7 @@ namespace uDPI.Formatters
 
             if (type == null)
             {
-                this._Log.Error(string.Format("FormatterManager :: InitializeFormatters : Failed to initialize a formatter Type for {0} and Type {1}", definition.Name, definition.Type), LogType.Application);
+                this._Log?.Error(string.Format("FormatterManager :: InitializeFormatters : Failed to initialize a formatter Type for {0} and Type {1}", definition.Name, definition.Type), LogType.Application);
                 return created;
             }
 
@@ -206,7 +206,7 @@ namespace uDPI.Formatters
             }
             catch (Exception ex)
             {
-                this._Log.Exception(string.Format("FormatterManager :: InitializeFormatters : Failed to create Formatter Type instance for the type {0}", type), ex, LogType.Application);
+                this._Log?.Exception(string.Format("FormatterManager :: InitializeFormatters : Failed to create Formatter Type instance for the type {0}", type), ex, LogType.Application);
                 return created;
             }
 
@@ -214,7 +214,7 @@ namespace uDPI.Formatters
             // kept apart from constructor failures in the log.
             if (formatter == null)
             {
-                this._Log.Error(string.Format("FormatterManager :: InitializeFormatters : Failed to create Formatter Type instance for the type {0}", type), LogType.Application);
+                this._Log?.Error(string.Format("FormatterManager :: InitializeFormatters : Failed to create Formatter Type instance for the type {0}", type), LogType.Application);
                 return created;
             }
 
@@ -240,13 +240,13 @@ namespace uDPI.Formatters
             // error and return null instead of throwing.
             if ((this._FormatterDictionary == null))
             {
-                this._Log.Error("FormatterManager :: GetFormatter : Failed to get formatter, formatter collection is null", LogType.Application);
+                this._Log?.Error("FormatterManager :: GetFormatter : Failed to get formatter, formatter collection is null", LogType.Application);
                 return null;
             }
 
             if ((string.IsNullOrEmpty(name)))
             {
-                this._Log.Error("FormatterManager :: GetFormatter : Failed to get formatter, argument is null", LogType.Application);
+                this._Log?.Error("FormatterManager :: GetFormatter : Failed to get formatter, argument is null", LogType.Application);
                 return null;
             }
 
@@ -254,7 +254,7 @@ namespace uDPI.Formatters
             // rather than an empty result.
             if ((this._FormatterDictionary.ContainsKey(name) == false))
             {
-                this._Log.Error("FormatterManager :: GetFormatter : Failed to get formatter, Formatter is not initialized or not part of formatter section", LogType.Application);
+                this._Log?.Error("FormatterManager :: GetFormatter : Failed to get formatter, Formatter is not initialized or not part of formatter section", LogType.Application);
                 return null;
             }
 
@@ -275,7 +275,7 @@ namespace uDPI.Formatters
 
             if (string.IsNullOrEmpty(formatterType) && value == null)
             {
-                this._Log.Error("FormatterManager :: GetFormattedText : Failed to get formatter text, formatterType or value will be null", LogType.Application);
+                this._Log?.Error("FormatterManager :: GetFormattedText : Failed to get formatter text, formatterType or value will be null", LogType.Application);
                 return formattedValue;
             }
 
@@ -294,7 +294,7 @@ namespace uDPI.Formatters
                 // Fallback when no formatter matches: the raw value's ToString is returned, so 42
                 // becomes "42", and a null value becomes an empty string.
                 formattedValue = (value == null) ? String.Empty : value.ToString();
-                this._Log.Error(string.Format("FormatterManager :: GetFormatterText : Failed to get formatter for the formatterType {0}", formatterType), LogType.Application);
+                this._Log?.Error(string.Format("FormatterManager :: GetFormatterText : Failed to get formatter for the formatterType {0}", formatterType), LogType.Application);
             }
 
             return formattedValue;
@@ -311,7 +311,7 @@ namespace uDPI.Formatters
             // reaches the zero-items branch below and raises the change notification there.
             if (formatters == null)
             {
-                this._Log.Error("FormatterManager::Subscribe:Argument is null, failed to read the formatters", LogType.Application);
+                this._Log?.Error("FormatterManager::Subscribe:Argument is null, failed to read the formatters", LogType.Application);
                 return String.Empty;
             }
 

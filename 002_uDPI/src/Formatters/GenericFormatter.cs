@@ -46,7 +46,7 @@ namespace uDPI.Formatters
             String returnValue = String.Empty;
             if (value == null)
             {
-                _Log.Error("GenericFormatter::Format: Failed to format.value is Null", LogType.Application);
+                _Log?.Error("GenericFormatter::Format: Failed to format.value is Null", LogType.Application);
                 return returnValue;
             }
             returnValue = value.ToString();

@@ -45,7 +45,7 @@ namespace uDPI.Formatters
             String returnValue = String.Empty;
             if (value == null)
             {
-                _Log.Error("HexaFormatter::Format: Failed to format.value is Null", LogType.Application);
+                _Log?.Error("HexaFormatter::Format: Failed to format.value is Null", LogType.Application);
                 return returnValue;
             }
             // The X specifier works on integer types alone, so a numeric string or a floating

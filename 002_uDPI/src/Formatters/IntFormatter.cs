@@ -46,21 +46,21 @@ namespace uDPI.Formatters
             String returnValue = String.Empty;
             if (value == null)
             {
-                _Log.Error("IntFormatter::Format: Failed to format.value is Null", LogType.Application);
+                _Log?.Error("IntFormatter::Format: Failed to format.value is Null", LogType.Application);
                 return returnValue;
             }
             returnValue = value.ToString();
             if (String.IsNullOrEmpty(formatString))
             {
                 returnValue = String.Format("{0}", value);
-                _Log.Debug("IntFormatter::Format: Failed to format.FormatString is Empty, Returning a String without Formatting", LogType.Application);
+                _Log?.Debug("IntFormatter::Format: Failed to format.FormatString is Empty, Returning a String without Formatting", LogType.Application);
                 return returnValue;
             }
 
             int intValue = -1;
             if (!Int32.TryParse(value.ToString(), out intValue))
             {
-                _Log.Error(String.Format("IntFormatter::Format: Failed to format. Value {0} is not able to convert to integer type", value.ToString()), LogType.Application);
+                _Log?.Error(String.Format("IntFormatter::Format: Failed to format. Value {0} is not able to convert to integer type", value.ToString()), LogType.Application);
                 return value.ToString();
             }
 

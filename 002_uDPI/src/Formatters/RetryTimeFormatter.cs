@@ -35,7 +35,7 @@ namespace uDPI.Formatters
 
             if (value == null)
             {
-                _Log.Error("RetryTimeFormatter::Format: Failed to format.value is Null", LogType.Application);
+                _Log?.Error("RetryTimeFormatter::Format: Failed to format.value is Null", LogType.Application);
                 return strRetryTime;
             }
 
@@ -43,14 +43,14 @@ namespace uDPI.Formatters
 
             if (string.IsNullOrEmpty(formatString))
             {
-                _Log.Debug("RetryTimeFormatter::Format: Failed to format.FormatString is Empty, Returning a String without Formatting", LogType.Application);
+                _Log?.Debug("RetryTimeFormatter::Format: Failed to format.FormatString is Empty, Returning a String without Formatting", LogType.Application);
                 return strRetryTime;
             }
 
             int value1 = -1;
             if (!Int32.TryParse(strRetryTime, out value1))
             {
-                _Log.Error(string.Format("RetryTimeFormatter::Format: Failed to format. Value {0} is not able to convert to integer type", strRetryTime), LogType.Application);
+                _Log?.Error(string.Format("RetryTimeFormatter::Format: Failed to format. Value {0} is not able to convert to integer type", strRetryTime), LogType.Application);
                 return strRetryTime;
             }
 

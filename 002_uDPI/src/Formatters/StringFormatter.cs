@@ -30,7 +30,7 @@ namespace uDPI.Formatters
         {
             if (value == null)
             {
-                _Log.Error("StringFormatter::Format: Failed to format.value is Null", LogType.Application);
+                _Log?.Error("StringFormatter::Format: Failed to format.value is Null", LogType.Application);
                 return string.Empty;
             }
 
