@@ -120,7 +120,7 @@ namespace uDPI.Formatters
             if (this._Device == null || this._Device.FDADeviceConfiguration == null)
             {
                 this._Log?.Error("FormatterManager :: InitializeFormatters : Failed to initialize Formatter, FDADeviceConfiguration pointer is null", LogType.Application);
-                return initialized;
+                return false;
             }
 
             //// Gets the list of client controls under client form control
