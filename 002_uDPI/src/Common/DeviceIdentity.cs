@@ -245,9 +245,9 @@ namespace uDPI.Common
         public Int32 GetValueAsInteger(string key)
         {
             Int32 result;
-            if (!Int32.TryParse(this[key].ToString(), out result))
+            if (!Int32.TryParse(GetFailSafeString(key), out result))
             {
-                return result;
+                return -1;
             }
             return result;
         }
