@@ -26,7 +26,7 @@ namespace uDPI.Common
 
             foreach (string deviceIdentityProperty in deviceIdentityPropertyList)
             {
-                string[] propNamevalue = deviceIdentityProperty.Split('=');
+                string[] propNamevalue = deviceIdentityProperty.Split(new char[] { '=' }, 2);
                 if (propNamevalue != null && propNamevalue.Length > 1)
                 {
                     deviceIdentity[propNamevalue[0]] = propNamevalue[1];

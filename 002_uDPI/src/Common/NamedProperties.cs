@@ -1,7 +1,7 @@
 /*
  * Keeps string settings such as connection options as key/value pairs and converts them to and
  * from text. Split parses "key=value;" text into a new instance, and ToString writes it back in
- * the same form, so the two round-trip as long as no key or value contains ';' or '='. Typed
+ * the same form, so the two round-trip as long as no key holds '=' and nothing holds ';'. Typed
  * getters read single entries and fall back to a value instead of throwing, while GetValueAsString
  * without a default throws on a missing key. Static helpers turn bracketed, comma-separated lists
  * and dash ranges into integer or string lists, and ToActivityLogString renders known connection
@@ -59,11 +59,10 @@ namespace uDPI.Common
 
             foreach (string value in properties)
             {
-                string[] connectionProperty = value.Split(new char[] { '=' });
+                string[] connectionProperty = value.Split(new char[] { '=' }, 2);
 
-                // Pieces without '=' are ignored. Only the text before the first '=' becomes the
-                // key, and only the text up to a second '=' becomes the value, so "A=x=y" stores A
-                // as "x".
+                // Pieces without '=' are ignored. The text before the first '=' becomes the key,
+                // and all the rest becomes the value, so "A=x=y" stores A as "x=y".
                 if (connectionProperty != null && connectionProperty.Length > 1)
                 {
                     // The indexer overwrites, so a key repeated in the text keeps its last value.
