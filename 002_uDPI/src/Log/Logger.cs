@@ -169,7 +169,7 @@ namespace uDPI.Log
                 {
                     if (_TrafficLog != null && _TrafficLog.IsFatalEnabled)
                     {
-                        _TrafficLog.Fatal(message);
+                        _TrafficLog.Fatal(message, ex);
                     }
                 }
                 else
