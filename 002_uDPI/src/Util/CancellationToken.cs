@@ -43,7 +43,7 @@ namespace uDPI.Util
         /// <exception cref="DpiAsyncOperationCancelledException">Thrown if cancellation has been requested.</exception>
         public void ThrowIfCancellationRequested()
         {
-            if (_IsCancellationRequested)
+            if (IsCancellationRequested)
             {
                 throw new DpiAsyncOperationCancelledException("Operation cancelled");
             }
