@@ -8,6 +8,7 @@ namespace uDPI.Util
 {
     public static class DPIUtility
     {
+        [ThreadStatic]
         private static ILogger _Log = null;
         
         public static string FormatFloat(object value, string formatString, ILogger logger)
@@ -76,7 +77,7 @@ namespace uDPI.Util
             }
             catch (Exception ex)
             {
-                _Log.Exception("Error while formatting text", ex, LogType.Application);
+                _Log?.Exception("Error while formatting text", ex, LogType.Application);
                 if (value != null)
                 {
                     return value.ToString();
