@@ -16,7 +16,7 @@ namespace uDPI.Formatters
             int retDay = -1;
             if (!Int32.TryParse(devicedayValue.ToString(), out retDay))
             {
-                return retDay;
+                return -1;
             }
 
             if (retDay == 0)
@@ -34,7 +34,7 @@ namespace uDPI.Formatters
             int retmonth = -1;
             if (!Int32.TryParse(deviceMonthValue.ToString(), out retmonth))
             {
-                return retmonth;
+                return -1;
             }
 
             if (retmonth == 0 || retmonth > 12)
@@ -52,7 +52,7 @@ namespace uDPI.Formatters
             int year = -1;
             if (!Int32.TryParse(deviceYearValue.ToString(), out year))
             {
-                return year;
+                return -1;
             }
             int dateTimeYear = 1900;
             dateTimeYear += year;
