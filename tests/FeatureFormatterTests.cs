@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Frame;
 using uDPI.Common;
 using uDPI.DataTypes;
 using uDPI.DataTypes.DataValues;
+using uDPI.Formatters;
 using Xunit;
 using DataType = uDPI.DataTypes.DataType;
 
@@ -73,6 +75,8 @@ namespace DeviceSD3.Tests
         [InlineData("Float", 0.5f, "0.00", "0.50")]
         [InlineData("Int", 250UL, "0 ms", "250 ms")]
         [InlineData("Hexa", 58497UL, null, "0xE481")]
+        [InlineData("Hexa", "58497", null, "0xE481")]
+        [InlineData("Hexa", 58497.0, null, "0xE481")]
         [InlineData("String", "SD-3", null, "SD-3")]
         [InlineData("DynamicPrecision", 12.3456f, "DisplayPrecision", "12.35")]
         [InlineData("NoSuchFormatter", 7, null, "7")]
@@ -83,6 +87,33 @@ namespace DeviceSD3.Tests
                 Upload(dtm);
                 Assert.Equal(text, dtm.Device.GetFormattedText(formatter, value, format));
             }
+        }
+
+        [Fact]
+        public void FloatTextKeepsItsFormatUnderACommaCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                Assert.Equal("12,35", new FloatFormatter(null, null, null).Format(12.345678901, "0.00"));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void FormatterManagerWithoutDeviceOrLoggerCompletesAnEmptyReadOnce()
+        {
+            FormatterManager manager = new FormatterManager(null, null);
+            int completed = 0;
+            manager.FormattersReadComplete += () => completed++;
+            manager.Initialize();
+            manager.SubscribeAll(OperationMode.Online);
+            Assert.Equal(1, completed);
+            Assert.Equal("7", manager.GetFormattedText("Hexa", 7, null));
         }
 
         [Fact]

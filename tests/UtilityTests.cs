@@ -55,11 +55,16 @@ namespace DeviceSD3.Tests
             ReadResult read = ObjectCopier.Clone(new ReadResult { Name = "PV", Value = "7", StatusCode = StatusCode.Uncertain });
             Assert.Equal("7", read.Value);
             Assert.Equal(StatusCode.Uncertain, read.StatusCode);
+            NamedProperties properties = Serializer<NamedProperties>.Deserialize(
+                Serializer<NamedProperties>.Serialize(NamedProperties.Split("PORT=COM1;ADDRESS=3;")));
+            Assert.Equal("PORT=COM1;ADDRESS=3;", properties.ToString());
         }
 
         [Theory]
         [InlineData("Float", "1.5", "1.50", 0)]
         [InlineData("Double", "2", "3", 1)]
+        [InlineData("Float", "3", "2.5", -1)]
+        [InlineData("Double", "3", "2", -1)]
         [InlineData("UInt16", "007", "7", 0)]
         [InlineData("Bool", "1", "True", 0)]
         public void ValueComparerComparesByDataType(string dataType, string left, string right, int expected)

@@ -26,7 +26,7 @@ namespace uDPI.Common
 
             foreach (string deviceIdentityProperty in deviceIdentityPropertyList)
             {
-                string[] propNamevalue = deviceIdentityProperty.Split('=');
+                string[] propNamevalue = deviceIdentityProperty.Split(new char[] { '=' }, 2);
                 if (propNamevalue != null && propNamevalue.Length > 1)
                 {
                     deviceIdentity[propNamevalue[0]] = propNamevalue[1];
@@ -245,9 +245,9 @@ namespace uDPI.Common
         public Int32 GetValueAsInteger(string key)
         {
             Int32 result;
-            if (!Int32.TryParse(this[key].ToString(), out result))
+            if (!Int32.TryParse(GetFailSafeString(key), out result))
             {
-                return result;
+                return -1;
             }
             return result;
         }
