@@ -303,10 +303,10 @@ namespace uDPI.DataAccess
                 }
 
                 long timeStamp = DateTime.Now.Ticks;
-                long? result1 = timeStamp - parameter?.SourceTimeStamp.Ticks;
-                long? result2 = result1 / 10000000;
+                long? elapsedTicks = timeStamp - parameter?.SourceTimeStamp.Ticks;
+                long? elapsedSeconds = elapsedTicks / TimeSpan.TicksPerSecond;
 
-                if ((result2 >= variableDefinition.Expiry) && (parameter.IsExpired == false))
+                if ((elapsedSeconds >= variableDefinition.Expiry) && (parameter.IsExpired == false))
                 {
                     parameter.Expire();
                 }
