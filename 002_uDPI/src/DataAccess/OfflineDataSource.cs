@@ -165,20 +165,20 @@ namespace uDPI.DataAccess
                continue;
             }
 
-            VariableDefinition varaDef = _FDAConfiguration.GetVariableDefinition(readSpecifier.Name);
-            if (varaDef == null)
+            VariableDefinition variableDefinition = _FDAConfiguration.GetVariableDefinition(readSpecifier.Name);
+            if (variableDefinition == null)
             {
                _Logger.Error(string.Format("OfflineDataSource::LoadDefaultConfiguration: FDAVariable definition is not found for the item {0}", readSpecifier.Name), LogType.Application);
                continue;
             }
 
-            if (string.IsNullOrEmpty(varaDef.DefaultValue))
+            if (string.IsNullOrEmpty(variableDefinition.DefaultValue))
             {
                continue;
             }
 
-            DataValue defualtValue = DataValue.GetDataValue(DPIUtility.GetDataType(varaDef.DataType), varaDef.DefaultValue);
-            WriteSpecifier writeSpecifier = new WriteSpecifier(readSpecifier.Name, defualtValue);
+            DataValue defaultValue = DataValue.GetDataValue(DPIUtility.GetDataType(variableDefinition.DataType), variableDefinition.DefaultValue);
+            WriteSpecifier writeSpecifier = new WriteSpecifier(readSpecifier.Name, defaultValue);
 
             itemsToWrite.Add(writeSpecifier);
          }
