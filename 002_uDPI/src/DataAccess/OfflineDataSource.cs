@@ -132,8 +132,7 @@ namespace uDPI.DataAccess
                continue;
             }
             IAsyncResult asyncResult = _CommunicationChannel.BeginWrite(writeSpecifier, null, null);
-            WriteResult temp = _CommunicationChannel.EndWrite(asyncResult);
-            results.Add(temp);
+            results.Add(_CommunicationChannel.EndWrite(asyncResult));
          }
       }
 
