@@ -25,11 +25,11 @@ namespace uDPI.Data
                var enumerator = this.GetEnumerator();
                 while (enumerator.MoveNext())
                 {
-                    var getCommand = enumerator.Current;
-                    if (getCommand == null)
+                    var dataItem = enumerator.Current;
+                    if (dataItem == null)
                         continue;
-                    getCommand.Dispose();
-                    getCommand = null;
+                    dataItem.Dispose();
+                    dataItem = null;
                 }
                 this.Clear();
             }
