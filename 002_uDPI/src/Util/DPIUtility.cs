@@ -29,7 +29,7 @@ namespace uDPI.Util
                         {
                             if (doubleValue >= 0.00001f && doubleValue <= 0.00009f)
                             {
-                                formatResult = string.Format("{0:" + formatString.ToString() + "}", Math.Round(Convert.ToDouble(doubleValue), 5));
+                                formatResult = string.Format("{0:" + formatString + "}", Math.Round(doubleValue, 5));
                             }
                             else
                             {
@@ -38,7 +38,7 @@ namespace uDPI.Util
                         }
                         else
                         {
-                            formatResult = string.Format("{0:" + formatString.ToString() + "}", Math.Round(Convert.ToDouble(doubleValue), 5));
+                            formatResult = string.Format("{0:" + formatString + "}", Math.Round(doubleValue, 5));
                         }
                         return formatResult;
                     }
