@@ -83,8 +83,6 @@ namespace uDPI.Configuration
             if (configXmlReader == null || configurationElement == null)
             { _Log.Error("SmartParserSection :: ExtractElementDefinition : Failed to extract element definition, Argument is null", LogType.Application); return; }
 
-            ConfigurationElement element = configurationElement as ConfigurationElement;
-
             Type type = configurationElement.GetType();
 
             if (type == null)
@@ -97,7 +95,7 @@ namespace uDPI.Configuration
                     if (_TypePropertyDictionary.ContainsKey(type) == false)
                     { _TypePropertyDictionary[type] = new Dictionary<string, PropertyInfo>(); }
 
-                    Dictionary<string, PropertyInfo> ElementPropertyDictionary = _TypePropertyDictionary[type] as Dictionary<string, PropertyInfo>;
+                    Dictionary<string, PropertyInfo> ElementPropertyDictionary = _TypePropertyDictionary[type];
 
                     string propertyName = configXmlReader.Name;
 
@@ -124,7 +122,7 @@ namespace uDPI.Configuration
 
                     if (ElementPropertyDictionary.ContainsKey(propertyName) == false) continue;
 
-                    PropertyInfo setMethodInfo = ElementPropertyDictionary[propertyName] as PropertyInfo;
+                    PropertyInfo setMethodInfo = ElementPropertyDictionary[propertyName];
 
                     if (setMethodInfo == null)
                     { _Log.Info("SmartParserSection :: ExtractElementDefinition : PropertyInfo is null for the property " + propertyName , LogType.Application);  continue; }
