@@ -122,72 +122,72 @@ namespace uDPI.Configuration
 
                     if (ElementPropertyDictionary.ContainsKey(propertyName) == false) continue;
 
-                    PropertyInfo setMethodInfo = ElementPropertyDictionary[propertyName];
+                    PropertyInfo propertyInfo = ElementPropertyDictionary[propertyName];
 
-                    if (setMethodInfo == null)
+                    if (propertyInfo == null)
                     { _Log.Info("SmartParserSection :: ExtractElementDefinition : PropertyInfo is null for the property " + propertyName , LogType.Application);  continue; }
-                    else if (setMethodInfo.PropertyType.Equals(typeof(byte)))
+                    else if (propertyInfo.PropertyType.Equals(typeof(byte)))
                     {
                         byte value = 0;
                         Byte.TryParse(configXmlReader.Value, out value);
-                        setMethodInfo.SetValue(configurationElement, value, null);
+                        propertyInfo.SetValue(configurationElement, value, null);
                     }
-                    else if (setMethodInfo.PropertyType.Equals(typeof(sbyte)))
+                    else if (propertyInfo.PropertyType.Equals(typeof(sbyte)))
                     {
                         sbyte value = 0;
                         SByte.TryParse(configXmlReader.Value, out value);
-                        setMethodInfo.SetValue(configurationElement, value, null);
+                        propertyInfo.SetValue(configurationElement, value, null);
                     }
-                    else if (setMethodInfo.PropertyType.Equals(typeof(short)))
+                    else if (propertyInfo.PropertyType.Equals(typeof(short)))
                     {
                         short value = 0;
                         Int16.TryParse(configXmlReader.Value, out value);
-                        setMethodInfo.SetValue(configurationElement, value, null);
+                        propertyInfo.SetValue(configurationElement, value, null);
                     }
-                    else if (setMethodInfo.PropertyType.Equals(typeof(ushort)))
+                    else if (propertyInfo.PropertyType.Equals(typeof(ushort)))
                     {
                         ushort value = 0;
                         UInt16.TryParse(configXmlReader.Value, out value);
-                        setMethodInfo.SetValue(configurationElement, value, null);
+                        propertyInfo.SetValue(configurationElement, value, null);
                     }
-                    else if (setMethodInfo.PropertyType.Equals(typeof(int)))
+                    else if (propertyInfo.PropertyType.Equals(typeof(int)))
                     {
                         int value = 0;
                         Int32.TryParse(configXmlReader.Value, out value);
-                        setMethodInfo.SetValue(configurationElement, value, null);
+                        propertyInfo.SetValue(configurationElement, value, null);
                     }
-                    else if (setMethodInfo.PropertyType.Equals(typeof(uint)))
+                    else if (propertyInfo.PropertyType.Equals(typeof(uint)))
                     {
                         uint value = 0;
                         UInt32.TryParse(configXmlReader.Value, out value);
-                        setMethodInfo.SetValue(configurationElement, value, null);
+                        propertyInfo.SetValue(configurationElement, value, null);
                     }
-                    else if (setMethodInfo.PropertyType.Equals(typeof(long)))
+                    else if (propertyInfo.PropertyType.Equals(typeof(long)))
                     {
                         long value = 0;
                         Int64.TryParse(configXmlReader.Value, out value);
-                        setMethodInfo.SetValue(configurationElement, value, null);
+                        propertyInfo.SetValue(configurationElement, value, null);
                     }
-                    else if (setMethodInfo.PropertyType.Equals(typeof(ulong)))
+                    else if (propertyInfo.PropertyType.Equals(typeof(ulong)))
                     {
                         ulong value = 0;
                         UInt64.TryParse(configXmlReader.Value, out value);
-                        setMethodInfo.SetValue(configurationElement, value, null);
+                        propertyInfo.SetValue(configurationElement, value, null);
                     }
-                    else if (setMethodInfo.PropertyType.Equals(typeof(bool)))
+                    else if (propertyInfo.PropertyType.Equals(typeof(bool)))
                     {
                         bool value = false;
                         Boolean.TryParse(configXmlReader.Value, out value);
-                        setMethodInfo.SetValue(configurationElement, value, null);
+                        propertyInfo.SetValue(configurationElement, value, null);
                     }
-                    else if (setMethodInfo.PropertyType.Equals(typeof(float)))
+                    else if (propertyInfo.PropertyType.Equals(typeof(float)))
                     {
                         float value = 0;
                         float.TryParse(configXmlReader.Value, out value);
-                        setMethodInfo.SetValue(configurationElement, value, null);
+                        propertyInfo.SetValue(configurationElement, value, null);
                     }
                     else
-                    { setMethodInfo.SetValue(configurationElement, configXmlReader.Value, null); }
+                    { propertyInfo.SetValue(configurationElement, configXmlReader.Value, null); }
 
                 } while (configXmlReader.MoveToNextAttribute());
 
