@@ -52,22 +52,22 @@ namespace uDPI.Configuration
         /** Gets the MenuGroup Definition from the navigation section. */
         public MenuGroupDefinition GetMenuGroupDefinition(string name = "MainMenuGroup")
         {
-            MenuGroupDefinition boardAction = null;
+            MenuGroupDefinition menuGroupDefinition = null;
 
             Section section = GetSection(NAVIGATION_SECTION);
             if (section == null)
             {
                 _Log.Error(string.Format("DeviceConfiguration::GetMenuGroupDefinition: Get MenuGroupDefinition Definition is failed. Unable to find the section {0} in the UI Configuration File", name), LogType.Application);
-                return boardAction;
+                return menuGroupDefinition;
             }
 
-            boardAction = section.GetElement(name) as MenuGroupDefinition;
+            menuGroupDefinition = section.GetElement(name) as MenuGroupDefinition;
 
-            if (boardAction == null)
+            if (menuGroupDefinition == null)
             {
                 _Log.Error(string.Format("DeviceConfiguration::GetMenuGroupDefinition: Get MenuGroupDefinition Definition is failed. Unable to find the menu group {0} in UI Configuration File", name), LogType.Application);
             }
-            return boardAction;
+            return menuGroupDefinition;
         }
     }
 }
