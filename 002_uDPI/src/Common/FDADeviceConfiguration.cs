@@ -115,12 +115,12 @@ namespace uDPI.Common
                 return downloadDataItems;
             }
 
-            foreach (ConfigurationElement uploadElement in downloadSection.Children)
+            foreach (ConfigurationElement downloadElement in downloadSection.Children)
             {
-                if (uploadElement == null)
+                if (downloadElement == null)
                     continue;
 
-                downloadDataItems.Add(new ReadSpecifier(uploadElement.Name));
+                downloadDataItems.Add(new ReadSpecifier(downloadElement.Name));
             }
 
             return downloadDataItems;
