@@ -444,9 +444,7 @@ namespace uDPI.Common
         {
             // Built through the dictionary constructor, so the clone starts with the same pairs.
             // The values are strings, which cannot be changed in place.
-            NamedProperties cloneNamedProperties = new NamedProperties(this);
-
-            return cloneNamedProperties;
+            return new NamedProperties(this);
         }
 
         # region IDisposable Methods
