@@ -462,12 +462,12 @@ namespace uDPI.Common
         /// <summary>
         /// Disposes of all resources.
         /// </summary>
-        /// <param name="isDisposable">Indicates whether the call was initiated directly by a user.</param>
-        protected virtual void Dispose(bool isDisposable)
+        /// <param name="disposing">Indicates whether the call was initiated directly by a user.</param>
+        protected virtual void Dispose(bool disposing)
         {
             // Only an explicit Dispose() call empties the entries; a call with false does nothing.
             // After disposal the instance holds no pairs.
-            if (isDisposable)
+            if (disposing)
             {
                 Clear();
             }
