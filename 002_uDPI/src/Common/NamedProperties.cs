@@ -444,9 +444,7 @@ namespace uDPI.Common
         {
             // Built through the dictionary constructor, so the clone starts with the same pairs.
             // The values are strings, which cannot be changed in place.
-            NamedProperties cloneNamedProperties = new NamedProperties(this);
-
-            return cloneNamedProperties;
+            return new NamedProperties(this);
         }
 
         # region IDisposable Methods
@@ -464,12 +462,12 @@ namespace uDPI.Common
         /// <summary>
         /// Disposes of all resources.
         /// </summary>
-        /// <param name="isDisposable">Indicates whether the call was initiated directly by a user.</param>
-        protected virtual void Dispose(bool isDisposable)
+        /// <param name="disposing">Indicates whether the call was initiated directly by a user.</param>
+        protected virtual void Dispose(bool disposing)
         {
             // Only an explicit Dispose() call empties the entries; a call with false does nothing.
             // After disposal the instance holds no pairs.
-            if (isDisposable)
+            if (disposing)
             {
                 Clear();
             }
