@@ -74,13 +74,13 @@ namespace uDPI.Formatters
             }
 
             String[] splitvalue = result.ToString(CultureInfo.InvariantCulture).Split('.');
-            count = int.Parse(splitvalue[0].Count().ToString());
+            count = splitvalue[0].Count();
 
             if (result.ToString().ToLower().Contains("e")) //checking number is in exponent value or not
             {
                 if ((result >= 9.999999747378752e-06) && (result <= 9.000000136438757e-05))
                 {
-                    returnValue = string.Format("{0:" + formatString.ToString() + "}", Math.Round(Convert.ToDouble(result), 5));
+                    returnValue = string.Format("{0:" + formatString + "}", Math.Round(result, 5));
                 }
                 else
                 {
@@ -93,7 +93,7 @@ namespace uDPI.Formatters
             }
             else
             {
-                returnValue = string.Format("{0:" + formatString.ToString() + "}", Math.Round(Convert.ToDouble(result), 5));
+                returnValue = string.Format("{0:" + formatString + "}", Math.Round(result, 5));
             }
             return returnValue;
         }

@@ -64,7 +64,7 @@ namespace uDPI.Formatters
                 return value.ToString();
             }
 
-            returnValue = String.Format("{0:" + formatString.ToString() + "}", intValue);
+            returnValue = String.Format("{0:" + formatString + "}", intValue);
             return returnValue;
         }
         #endregion PUBLIC METHODS
