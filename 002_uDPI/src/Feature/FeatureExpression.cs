@@ -108,8 +108,7 @@ namespace uDPI.Feature
             Expression composite = featureStack.Pop();
             Expression<Func<bool>> lambdaExpr = Expression.Lambda<Func<bool>>(composite);
 
-            bool result = lambdaExpr.Compile().Invoke();
-            return (result);
+            return lambdaExpr.Compile().Invoke();
         }
         #endregion
 

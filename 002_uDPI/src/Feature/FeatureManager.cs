@@ -165,7 +165,7 @@ namespace uDPI.Feature
             }
 
             IFeature feature = GetFeature(name);
-            status = (feature != null && feature.IsFeatureEnabled(name)) ? true : false;
+            status = feature != null && feature.IsFeatureEnabled(name);
             return status;
         }
 

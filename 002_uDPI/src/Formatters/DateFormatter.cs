@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using uDPI.DataTypes;
 using uDPI.Device;
 using uDPI.Common;
@@ -61,7 +60,6 @@ namespace uDPI.Formatters
             bool success = DateTime.TryParse(returnValue, out dateTime);
             if (success)
             {
-                String format = CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern;
                 returnValue = dateTime.ToString(formatString);
             }
             else

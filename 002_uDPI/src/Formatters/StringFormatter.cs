@@ -34,8 +34,7 @@ namespace uDPI.Formatters
                 return string.Empty;
             }
 
-            string strValue = value.ToString();
-            return strValue;
+            return value.ToString();
         }
     }
 }
