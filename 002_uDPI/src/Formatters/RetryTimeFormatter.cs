@@ -47,14 +47,14 @@ namespace uDPI.Formatters
                 return strRetryTime;
             }
 
-            int value1 = -1;
-            if (!Int32.TryParse(strRetryTime, out value1))
+            int rawRetryTime = -1;
+            if (!Int32.TryParse(strRetryTime, out rawRetryTime))
             {
                 _Log?.Error(string.Format("RetryTimeFormatter::Format: Failed to format. Value {0} is not able to convert to integer type", strRetryTime), LogType.Application);
                 return strRetryTime;
             }
 
-            double retryTime = value1 * 0.00003125;
+            double retryTime = rawRetryTime * 0.00003125;
             strRetryTime = retryTime.ToString();
             return strRetryTime;
         }
