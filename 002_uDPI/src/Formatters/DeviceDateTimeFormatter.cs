@@ -13,16 +13,16 @@ namespace uDPI.Formatters
         {
             Guard.ArgumentNotNull(devicedayValue, "devicedayValue");
             int day = 1;
-            int retDay = -1;
-            if (!Int32.TryParse(devicedayValue.ToString(), out retDay))
+            int parsedDay = -1;
+            if (!Int32.TryParse(devicedayValue.ToString(), out parsedDay))
             {
                 return -1;
             }
 
-            if (retDay == 0)
+            if (parsedDay == 0)
                 day = 1;
             else
-                day = retDay;
+                day = parsedDay;
 
             return day;
         }
@@ -31,16 +31,16 @@ namespace uDPI.Formatters
         {
             Guard.ArgumentNotNull(deviceMonthValue, "deviceMonthValue");
             int month = 1;
-            int retmonth = -1;
-            if (!Int32.TryParse(deviceMonthValue.ToString(), out retmonth))
+            int parsedMonth = -1;
+            if (!Int32.TryParse(deviceMonthValue.ToString(), out parsedMonth))
             {
                 return -1;
             }
 
-            if (retmonth == 0 || retmonth > 12)
+            if (parsedMonth == 0 || parsedMonth > 12)
                 month = 1;
             else
-                month = retmonth;
+                month = parsedMonth;
 
             return month;
         }
