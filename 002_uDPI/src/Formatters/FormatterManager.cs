@@ -123,7 +123,7 @@ namespace uDPI.Formatters
                 return false;
             }
 
-            //// Gets the list of client controls under client form control
+            //// Gets the formatter definitions from the formatter section
             Section formatterConfiguration = this._Device.FDADeviceConfiguration.GetSection("formatterSection");
             // A missing section leaves the dictionary empty, so every later lookup by name logs an
             // error and returns null.
@@ -135,9 +135,9 @@ namespace uDPI.Formatters
 
             // Definitions are handled in section order, which decides which entry keeps a name
             // when the same name appears twice.
-            foreach (FormatterDefinition controlDefinition in formatterConfiguration.Children)
+            foreach (FormatterDefinition formatterDefinition in formatterConfiguration.Children)
             {
-                if (controlDefinition == null)
+                if (formatterDefinition == null)
                 {
                     // A null child is logged at Info level and skipped, and it does not affect the
                     // overall result.
@@ -148,13 +148,13 @@ namespace uDPI.Formatters
                 // A name already in the dictionary is skipped, so the first definition with that
                 // name wins and a repeated Initialize does not rebuild formatters that already
                 // exist.
-                if (this._FormatterDictionary.ContainsKey(controlDefinition.Name))
+                if (this._FormatterDictionary.ContainsKey(formatterDefinition.Name))
                 {
                     continue;
                 }
 
                 //// Create the individual formatter from formatter definition
-                initialized &= this.CreateFormatter(controlDefinition);
+                initialized &= this.CreateFormatter(formatterDefinition);
             }
 
             // When the loop runs, the result is true only if every attempted CreateFormatter
