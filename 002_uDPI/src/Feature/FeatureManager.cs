@@ -100,11 +100,11 @@ namespace uDPI.Feature
         /// <summary>
         /// Initialises a new instance of the FeatureManager class.
         /// </summary>
-        /// <param name="Device">Device instance.</param>
-        public FeatureManager(IDeviceBase Device, ILogger logger)
+        /// <param name="device">Device instance.</param>
+        public FeatureManager(IDeviceBase device, ILogger logger)
         {
             _Log = logger;
-            _Device = Device;
+            _Device = device;
 
             _SubscriptionMap = new Dictionary<string, IDeviceDataSubscription>();
             _FeatureDictionary = new Dictionary<string, IFeature>();
@@ -321,7 +321,7 @@ namespace uDPI.Feature
             string subscriptionId = Guid.NewGuid().ToString();
             _SubscriptionMap.Add(subscriptionId, subscription);
 
-            OperationMode _OperationMode = OperationMode.Online;
+            OperationMode operationMode = OperationMode.Online;
             if (_Device is IClientDevice)
             {
                 IClientDevice device = _Device as IClientDevice;
@@ -330,12 +330,12 @@ namespace uDPI.Feature
                     IWidgetController controller = device.WidgetCollection.First();
                     if (controller != null && controller.Widget != null)
                     {
-                        _OperationMode = controller.Widget.Mode;
+                        operationMode = controller.Widget.Mode;
                     }
                 }
             }
 
-            subscription.OperationMode = _OperationMode;
+            subscription.OperationMode = operationMode;
             subscription.Priority = Priorities.Critical;
             subscription.DeviceSubscriptionEvent += OnFeatureSubscriptionEvent;
             subscription.Subscribe();
