@@ -139,8 +139,8 @@ namespace uDPI.Device
 
             ////FDA Configuration
             FDADeviceConfiguration fdaConfiguration = new FDADeviceConfiguration(typeLoader, logger);
-            bool isAssemblyLoaded = fdaConfiguration.Load(deviceType.PacakgeInfo.FdaConfiguration);
-            if(!isAssemblyLoaded)
+            bool isFdaConfigurationLoaded = fdaConfiguration.Load(deviceType.PacakgeInfo.FdaConfiguration);
+            if(!isFdaConfigurationLoaded)
             {
                 logger.Error(string.Format("DeviceFactory::CreateDevice:Failed to Load the FDADeviceConfiguration for Device Type {0}", deviceTypeName), uDPI.Log.LogType.Application);
             }
@@ -231,8 +231,8 @@ namespace uDPI.Device
 
             ////FDA Configuration
             FDADeviceConfiguration fdaConfiguration = new FDADeviceConfiguration(typeLoader, logger);
-            bool isAssemblyLoaded = fdaConfiguration.Load(deviceType.PacakgeInfo.FdaConfiguration);
-            if (!isAssemblyLoaded)
+            bool isFdaConfigurationLoaded = fdaConfiguration.Load(deviceType.PacakgeInfo.FdaConfiguration);
+            if (!isFdaConfigurationLoaded)
             {
                 logger.Error(string.Format("DeviceFactory::CreateDevice:Failed to Load the FDADeviceConfiguration for Device Type {0}", deviceTypeName), uDPI.Log.LogType.Application);
             }

@@ -90,12 +90,12 @@ namespace uDPI.Device
                 return false;
             }
 
-            string strUIConfigurationPath = _DeviceDefinition.PacakgeInfo.FdaConfiguration;
+            string fdaConfigurationPath = _DeviceDefinition.PacakgeInfo.FdaConfiguration;
 
-            bRet = InitializeFDAConfiguration(strUIConfigurationPath);
+            bRet = InitializeFDAConfiguration(fdaConfigurationPath);
             if (!bRet)
             {
-                _Log.Error(string.Format(@"ServerDevice::Initialize:Device Initialization Failed. Failed to initialize th FDA Configuration {0}", strUIConfigurationPath), LogType.Application);
+                _Log.Error(string.Format(@"ServerDevice::Initialize:Device Initialization Failed. Failed to initialize th FDA Configuration {0}", fdaConfigurationPath), LogType.Application);
                 return false;
             }
 
