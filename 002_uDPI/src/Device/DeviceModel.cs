@@ -1196,9 +1196,9 @@ namespace uDPI.Device
                             WriteSpecifier wItem = new WriteSpecifier(item.Name, item.Value);
                             itemsToWrite.Add(wItem);
                         }
-                        IAsyncResult result1 = _OfflineDataSource.BeginWrite(new OperationContext() { OperationMode = OperationMode.Offline }, itemsToWrite, result1Call =>
+                        IAsyncResult writeAsyncResult = _OfflineDataSource.BeginWrite(new OperationContext() { OperationMode = OperationMode.Offline }, itemsToWrite, writeResponse =>
                         {
-                            DpiList<WriteResult> writeResult = _OfflineDataSource.EndWrite(result1Call);
+                            DpiList<WriteResult> writeResult = _OfflineDataSource.EndWrite(writeResponse);
                             if (writeResult == null)
                             {
                                 return;
@@ -1223,7 +1223,7 @@ namespace uDPI.Device
                                 _Log.Error(string.Format("DeviceModel::ProcessUpload: {0}", writeFailureMsg.ToString()), LogType.Application);
                             }
                         }, null);
-                        result1.AsyncWaitHandle.WaitOne();
+                        writeAsyncResult.AsyncWaitHandle.WaitOne();
 
 
                         if (itemsUploaded < uploadItemCount)
@@ -1375,7 +1375,7 @@ namespace uDPI.Device
 
                         //write the readValue on to itemToWrite
                         DpiList<WriteSpecifier> itemsToWrite = new DpiList<WriteSpecifier>();
-                        var result1 = new OperationContext() { Priority = Priorities.High, OperationMode = OperationMode.Online };
+                        var writeContext = new OperationContext() { Priority = Priorities.High, OperationMode = OperationMode.Online };
                         foreach (var item in readResult)
                         {
                             if (item == null)
@@ -1387,9 +1387,9 @@ namespace uDPI.Device
                             itemsToWrite.Add(wItem);
                         }
 
-                        IAsyncResult result2 = _OnlineDataSource?.BeginWrite(result1, itemsToWrite, result3 =>
+                        IAsyncResult writeAsyncResult = _OnlineDataSource?.BeginWrite(writeContext, itemsToWrite, writeResponse =>
                         {
-                            DpiList<WriteResult> writeResult = _OnlineDataSource?.EndWrite(result3);
+                            DpiList<WriteResult> writeResult = _OnlineDataSource?.EndWrite(writeResponse);
                             if (writeResult == null)
                             {
                                 downloadResult = false;
@@ -1431,7 +1431,7 @@ namespace uDPI.Device
 
                         }, null);
 
-                        result2.AsyncWaitHandle.WaitOne();
+                        writeAsyncResult.AsyncWaitHandle.WaitOne();
 
                     }, null);
 
