@@ -1117,8 +1117,8 @@ namespace uDPI.Device
                 {
                     asyncOperation?.ThrowIfCancellationRequested();
 
-                    StringBuilder messageBoxContent = new StringBuilder();
-                    messageBoxContent.Append("Uploading..");
+                    StringBuilder progressMessage = new StringBuilder();
+                    progressMessage.Append("Uploading..");
                     DpiList<ReadSpecifier> itemsToRead = new DpiList<ReadSpecifier>();
 
                     foreach (var uploadItemName in uploadItemGroup)
@@ -1137,7 +1137,7 @@ namespace uDPI.Device
                             continue;
                         }
 
-                        messageBoxContent.AppendLine(_ResourceProvider.GetString(uploadItemDef.Label));
+                        progressMessage.AppendLine(_ResourceProvider.GetString(uploadItemDef.Label));
 
                         itemsToRead.Add(new ReadSpecifier(uploadItemDef.Name));
 
@@ -1149,7 +1149,7 @@ namespace uDPI.Device
                     progressPercentage = (Int16)(fraction * 100);
 
                     ProgressInfo progressInfo = new ProgressInfo((int)progressPercentage);
-                    progressInfo.Message = messageBoxContent.ToString();
+                    progressInfo.Message = progressMessage.ToString();
                     progressCallback(progressInfo);
 
                     IAsyncResult result = _OnlineDataSource?.BeginRead(new OperationContext() { OperationMode = OperationMode.Online }, itemsToRead, response =>
@@ -1285,8 +1285,8 @@ namespace uDPI.Device
                 {
                     asyncOperation?.ThrowIfCancellationRequested();
 
-                    StringBuilder messageBoxContent = new StringBuilder();
-                    messageBoxContent.Append("Downloading ");
+                    StringBuilder progressMessage = new StringBuilder();
+                    progressMessage.Append("Downloading ");
                     DpiList<ReadSpecifier> itemsToRead = new DpiList<ReadSpecifier>();
                     bool includeIf = true;
 
@@ -1316,7 +1316,7 @@ namespace uDPI.Device
                             }
                         }
 
-                        messageBoxContent.Append(ResourceProvider?.GetString(downloadItemDef.Label));
+                        progressMessage.Append(ResourceProvider?.GetString(downloadItemDef.Label));
 
                         itemsToRead.Add(new ReadSpecifier(downloadItemDef.Name));
 
@@ -1328,7 +1328,7 @@ namespace uDPI.Device
                     progressPercentage = (Int16)(fraction * 100);
 
                     ProgressInfo progressInfo = new ProgressInfo((int)progressPercentage);
-                    progressInfo.Message = messageBoxContent.ToString();
+                    progressInfo.Message = progressMessage.ToString();
                     progressCallback(progressInfo);
 
                     if (!includeIf)
