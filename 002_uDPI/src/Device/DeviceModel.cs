@@ -238,7 +238,7 @@ namespace uDPI.Device
                 return ret;
             }
             _Log.Info("DeviceModel :: InitializeUIConfiguration : Loading Device Configuration " + configFile, LogType.Application);
-            return ret = _UIConfiguration.Load(configFile);
+            return _UIConfiguration.Load(configFile);
         }
         #endregion
 
