@@ -238,7 +238,7 @@ namespace uDPI.Device
                 return ret;
             }
             _Log.Info("DeviceModel :: InitializeUIConfiguration : Loading Device Configuration " + configFile, LogType.Application);
-            return ret = _UIConfiguration.Load(configFile);
+            return _UIConfiguration.Load(configFile);
         }
         #endregion
 
@@ -1117,8 +1117,8 @@ namespace uDPI.Device
                 {
                     asyncOperation?.ThrowIfCancellationRequested();
 
-                    StringBuilder messageBoxContent = new StringBuilder();
-                    messageBoxContent.Append("Uploading..");
+                    StringBuilder progressMessage = new StringBuilder();
+                    progressMessage.Append("Uploading..");
                     DpiList<ReadSpecifier> itemsToRead = new DpiList<ReadSpecifier>();
 
                     foreach (var uploadItemName in uploadItemGroup)
@@ -1137,7 +1137,7 @@ namespace uDPI.Device
                             continue;
                         }
 
-                        messageBoxContent.AppendLine(_ResourceProvider.GetString(uploadItemDef.Label));
+                        progressMessage.AppendLine(_ResourceProvider.GetString(uploadItemDef.Label));
 
                         itemsToRead.Add(new ReadSpecifier(uploadItemDef.Name));
 
@@ -1149,7 +1149,7 @@ namespace uDPI.Device
                     progressPercentage = (Int16)(fraction * 100);
 
                     ProgressInfo progressInfo = new ProgressInfo((int)progressPercentage);
-                    progressInfo.Message = messageBoxContent.ToString();
+                    progressInfo.Message = progressMessage.ToString();
                     progressCallback(progressInfo);
 
                     IAsyncResult result = _OnlineDataSource?.BeginRead(new OperationContext() { OperationMode = OperationMode.Online }, itemsToRead, response =>
@@ -1196,9 +1196,9 @@ namespace uDPI.Device
                             WriteSpecifier wItem = new WriteSpecifier(item.Name, item.Value);
                             itemsToWrite.Add(wItem);
                         }
-                        IAsyncResult result1 = _OfflineDataSource.BeginWrite(new OperationContext() { OperationMode = OperationMode.Offline }, itemsToWrite, result1Call =>
+                        IAsyncResult writeAsyncResult = _OfflineDataSource.BeginWrite(new OperationContext() { OperationMode = OperationMode.Offline }, itemsToWrite, writeResponse =>
                         {
-                            DpiList<WriteResult> writeResult = _OfflineDataSource.EndWrite(result1Call);
+                            DpiList<WriteResult> writeResult = _OfflineDataSource.EndWrite(writeResponse);
                             if (writeResult == null)
                             {
                                 return;
@@ -1223,7 +1223,7 @@ namespace uDPI.Device
                                 _Log.Error(string.Format("DeviceModel::ProcessUpload: {0}", writeFailureMsg.ToString()), LogType.Application);
                             }
                         }, null);
-                        result1.AsyncWaitHandle.WaitOne();
+                        writeAsyncResult.AsyncWaitHandle.WaitOne();
 
 
                         if (itemsUploaded < uploadItemCount)
@@ -1285,8 +1285,8 @@ namespace uDPI.Device
                 {
                     asyncOperation?.ThrowIfCancellationRequested();
 
-                    StringBuilder messageBoxContent = new StringBuilder();
-                    messageBoxContent.Append("Downloading ");
+                    StringBuilder progressMessage = new StringBuilder();
+                    progressMessage.Append("Downloading ");
                     DpiList<ReadSpecifier> itemsToRead = new DpiList<ReadSpecifier>();
                     bool includeIf = true;
 
@@ -1316,7 +1316,7 @@ namespace uDPI.Device
                             }
                         }
 
-                        messageBoxContent.Append(ResourceProvider?.GetString(downloadItemDef.Label));
+                        progressMessage.Append(ResourceProvider?.GetString(downloadItemDef.Label));
 
                         itemsToRead.Add(new ReadSpecifier(downloadItemDef.Name));
 
@@ -1328,7 +1328,7 @@ namespace uDPI.Device
                     progressPercentage = (Int16)(fraction * 100);
 
                     ProgressInfo progressInfo = new ProgressInfo((int)progressPercentage);
-                    progressInfo.Message = messageBoxContent.ToString();
+                    progressInfo.Message = progressMessage.ToString();
                     progressCallback(progressInfo);
 
                     if (!includeIf)
@@ -1375,7 +1375,7 @@ namespace uDPI.Device
 
                         //write the readValue on to itemToWrite
                         DpiList<WriteSpecifier> itemsToWrite = new DpiList<WriteSpecifier>();
-                        var result1 = new OperationContext() { Priority = Priorities.High, OperationMode = OperationMode.Online };
+                        var writeContext = new OperationContext() { Priority = Priorities.High, OperationMode = OperationMode.Online };
                         foreach (var item in readResult)
                         {
                             if (item == null)
@@ -1387,9 +1387,9 @@ namespace uDPI.Device
                             itemsToWrite.Add(wItem);
                         }
 
-                        IAsyncResult result2 = _OnlineDataSource?.BeginWrite(result1, itemsToWrite, result3 =>
+                        IAsyncResult writeAsyncResult = _OnlineDataSource?.BeginWrite(writeContext, itemsToWrite, writeResponse =>
                         {
-                            DpiList<WriteResult> writeResult = _OnlineDataSource?.EndWrite(result3);
+                            DpiList<WriteResult> writeResult = _OnlineDataSource?.EndWrite(writeResponse);
                             if (writeResult == null)
                             {
                                 downloadResult = false;
@@ -1431,7 +1431,7 @@ namespace uDPI.Device
 
                         }, null);
 
-                        result2.AsyncWaitHandle.WaitOne();
+                        writeAsyncResult.AsyncWaitHandle.WaitOne();
 
                     }, null);
 
