@@ -79,10 +79,10 @@ namespace uDTM.Common.JobManager
         /// <summary>
         /// Derived classes can override to add dispose support.
         /// </summary>
-        protected virtual void Dispose(bool isDisposed)
+        protected virtual void Dispose(bool disposing)
         {
             // Drops the reference to the async result, so a later End returns at once.
-            if (isDisposed)
+            if (disposing)
             {
                 _AsyncResult = null;
             }
@@ -134,7 +134,7 @@ namespace uDTM.Common.JobManager
             // BeginInvoke queues Execute to the thread pool and returns at once. The callback
             // passed to Begin goes to the operation, not to the delegate. An exception that
             // Execute throws fails the operation, so End rethrows it instead of waiting forever.
-            d.BeginInvoke(A => { try { d.EndInvoke(A); } catch (Exception e) { ao.HandleException(e); } }, null);
+            d.BeginInvoke(ar => { try { d.EndInvoke(ar); } catch (Exception e) { ao.HandleException(e); } }, null);
             return _AsyncResult;
         }
 

@@ -47,15 +47,15 @@ namespace uDTM.Common.JobManager
             Job job = null;
             // The job type needs a public constructor taking this manager. Otherwise Activator
             // throws MissingMethodException and nothing is registered.
-            object obj = Activator.CreateInstance(jobType, this);
+            object instance = Activator.CreateInstance(jobType, this);
             // An object that isn't a Job causes an InvalidCastException and is not registered.
-            if (!(obj is Job))
+            if (!(instance is Job))
             {
                 throw new InvalidCastException(
                    string.Format("Type {0} is not derived from Job Type", jobType.ToString())
                 );
             }
-            job = obj as Job;
+            job = instance as Job;
             // The job is registered under the id it chose for itself in its constructor.
             SaveJob(job.JobId, job);
             return job;
@@ -70,14 +70,14 @@ namespace uDTM.Common.JobManager
             Job job = null;
             // The args go to the constructor as given and the manager is not added, so a job that
             // needs the manager must receive it among args.
-            object obj = Activator.CreateInstance(jobType, args);
-            if (!(obj is Job))
+            object instance = Activator.CreateInstance(jobType, args);
+            if (!(instance is Job))
             {
                 throw new InvalidCastException(
                    string.Format("Type {0} is not derived from Job Type", jobType.ToString())
                 );
             }
-            job = obj as Job;
+            job = instance as Job;
             SaveJob(job.JobId, job);
             return job;
         }
@@ -90,14 +90,14 @@ namespace uDTM.Common.JobManager
         {
             Job job = null;
             // Needs a constructor taking a Guid and then this manager, in that order.
-            object obj = Activator.CreateInstance(jobType, jobId, this);
-            if (!(obj is Job))
+            object instance = Activator.CreateInstance(jobType, jobId, this);
+            if (!(instance is Job))
             {
                 throw new InvalidCastException(
                    string.Format("Type {0} is not derived from Job Type", jobType.ToString())
                 );
             }
-            job = obj as Job;
+            job = instance as Job;
             // SaveJob ignores an id already present. With a duplicate jobId, the returned job is
             // not the one the dictionary holds, and later id lookups reach the earlier job.
             SaveJob(job.JobId, job);
@@ -114,14 +114,14 @@ namespace uDTM.Common.JobManager
             // Passes two constructor arguments, jobId and the args array as a single object. The
             // constructor's second parameter must take that array: args {a, b} arrives as one
             // object[] {a, b}, not as separate parameters.
-            object obj = Activator.CreateInstance(jobType, jobId, args);
-            if (!(obj is Job))
+            object instance = Activator.CreateInstance(jobType, jobId, args);
+            if (!(instance is Job))
             {
                 throw new InvalidCastException(
                    string.Format("Type {0} is not derived from Job Type", jobType.ToString())
                 );
             }
-            job = obj as Job;
+            job = instance as Job;
             SaveJob(job.JobId, job);
             return job;
         }
@@ -314,13 +314,13 @@ namespace uDTM.Common.JobManager
             {
                 // Matches the exact runtime type, so a derived job type doesn't satisfy a request
                 // for its base type. The first match in insertion order is taken.
-                Job j = _JobPool.Where(seq => seq != null && seq.GetType() == type).FirstOrDefault();
-                if (j != null)
+                Job pooledJob = _JobPool.Where(candidate => candidate != null && candidate.GetType() == type).FirstOrDefault();
+                if (pooledJob != null)
                 {
                     // job is assigned only on success. On false it keeps the value the caller
                     // passed in.
-                    job = j;
-                    _JobPool.Remove(j);
+                    job = pooledJob;
+                    _JobPool.Remove(pooledJob);
                     return true;
                 }
             }
@@ -337,11 +337,11 @@ namespace uDTM.Common.JobManager
                 // table is then cleared, and the pool is left untouched.
                 _JobDictionary.ToList()
                     .ForEach(
-                        J =>
+                        entry =>
                         {
-                            if (J.Value != null)
+                            if (entry.Value != null)
                             {
-                                J.Value.Dispose();
+                                entry.Value.Dispose();
                             }
                         }
                     );
