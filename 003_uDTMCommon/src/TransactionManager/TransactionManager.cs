@@ -88,11 +88,10 @@ namespace uDTM.Common.TransactionManager
 
         public virtual bool Stop()
         {
-            bool result = false;
             // Only raises the flag, so the loop exits at its next check. The returned value is
             // always false.
             _StopRequests = true;
-            return result;
+            return false;
         }
 
         public abstract bool Start();
