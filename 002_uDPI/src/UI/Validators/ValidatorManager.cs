@@ -168,12 +168,12 @@ namespace uDPI.UI.Validators
                 if (validator == null)                
                     continue;                
 
-                var valiatorItems = validator.GetValidatorItems();
+                var validatorItems = validator.GetValidatorItems();
 
-                if (valiatorItems == null || valiatorItems.Count == 0)                
+                if (validatorItems == null || validatorItems.Count == 0)                
                     continue;                
 
-                subscription.AddItems(valiatorItems);
+                subscription.AddItems(validatorItems);
             };
 
             // If no listed validator contributed items, nothing is registered and an empty string
