@@ -320,7 +320,7 @@ namespace uDPI.UI.Validators
                 // Matching uses exact, case-sensitive string equality on names. For example, if
                 // the validator asks for A and B and the batch holds A, C, A, the result is both A
                 // entries in batch order.
-                ReadSpecifier validatorItem = validatorItems.Find((ReadSpecifier R) => R.Name.Equals(resItem.Name));
+                ReadSpecifier validatorItem = validatorItems.Find(R => R.Name.Equals(resItem.Name));
                 if (validatorItem == null)
                 {
                     continue;
