@@ -73,7 +73,7 @@ namespace uDPI.UI.Validators
             // Signs are stripped first, so "-123" counts as three characters. Leading zeros stay,
             // so "007" also counts as three, and any surrounding spaces the parser accepted are
             // counted too.
-            int strValLength = strValue.ToString().Length;
+            int strValLength = strValue.Length;
             // An empty format rejects every value.
             if (string.IsNullOrEmpty(_FormatValidatorDefn.Format))
             {
