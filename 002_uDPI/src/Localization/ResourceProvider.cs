@@ -193,16 +193,16 @@ namespace uDPI.Localization
             ///// remove extra spaces at the line start 
             StringReader textReader = new StringReader ( text );
             String currentLine = null;
-            string newTest = String.Empty;
+            string newText = String.Empty;
             while ((currentLine = textReader.ReadLine()) != null) 
             {
-                if ( newTest != String.Empty )
+                if ( newText != String.Empty )
                 {
-                    newTest += "\r\n";
+                    newText += "\r\n";
                 }
-                newTest += currentLine.Trim();
+                newText += currentLine.Trim();
             }
-            text = newTest;
+            text = newText;
             
             foreach (KeyValuePair<string, string> replaceEntry in _ReplaceMap)
             {
