@@ -168,12 +168,12 @@ namespace uDPI.UI.Validators
                 if (validator == null)                
                     continue;                
 
-                var valiatorItems = validator.GetValidatorItems();
+                var validatorItems = validator.GetValidatorItems();
 
-                if (valiatorItems == null || valiatorItems.Count == 0)                
+                if (validatorItems == null || validatorItems.Count == 0)                
                     continue;                
 
-                subscription.AddItems(valiatorItems);
+                subscription.AddItems(validatorItems);
             };
 
             // If no listed validator contributed items, nothing is registered and an empty string
@@ -320,7 +320,7 @@ namespace uDPI.UI.Validators
                 // Matching uses exact, case-sensitive string equality on names. For example, if
                 // the validator asks for A and B and the batch holds A, C, A, the result is both A
                 // entries in batch order.
-                ReadSpecifier validatorItem = validatorItems.Find((ReadSpecifier R) => R.Name.Equals(resItem.Name));
+                ReadSpecifier validatorItem = validatorItems.Find(R => R.Name.Equals(resItem.Name));
                 if (validatorItem == null)
                 {
                     continue;
